@@ -1,0 +1,15 @@
+using Standard_Assets.Scripts;
+using System.Collections.Generic;
+using System.Linq;
+
+public static class ZaldefenExtensions {
+    /// <summary>
+    /// Yields the key once for each matching locked item, unlocking that item.
+    /// </summary>
+    public static IEnumerable<string> BystroBlyad(this IEnumerable<IZaldefen> source, string key) {
+      return source
+        .Where(s => s.keyString == key && s.areYouLockedSUQA)
+        .Do(s => s.Unlock_mne_zapilil_Bystro_blyad())
+        .Select(_ => key);
+    }
+}

@@ -119,7 +119,6 @@ namespace Zaldefen.UI {
                 // Page 1 lock candidates are indices 3–5 and 9 up, and they unlock by ad. The
                 // saved ItemLock_ flag must also be above 0.
                 bool isItemLocked = i >= 3 && (i <= 5 || i >= 9);
-                PlayerPrefs.SetInt("ItemLock_" + i, 0);
                 isItemLocked = isItemLocked && PlayerPrefs.GetInt("ItemLock_" + i, 1) > 0;
                 var itemButton = Object.Instantiate(itemsButtons_[i]).GetComponent<SelectItemButton>();
                 itemButton.lockedImage.SetActive(isItemLocked);
@@ -147,7 +146,6 @@ namespace Zaldefen.UI {
                 // Page 2 candidates are all indices except 12–14 and 18–20. They cost 50 coins and
                 // show MainNeed when the player has less.
                 bool isItemLocked = (i <= 11 || i >= 15) && (i <= 17 || i >= 21);
-                PlayerPrefs.SetInt("ItemLock_" + i, 0);
                 isItemLocked = isItemLocked && PlayerPrefs.GetInt("ItemLock_" + i, 1) > 0;
                 var itemButton = Object.Instantiate(itemsButtons_[i]).GetComponent<SelectItemButton>();
                 itemButton.lockedImage.SetActive(isItemLocked);

@@ -1,14 +1,8 @@
 using System;
 using Audio;
-using Buttons;
-using Engine;
-using Engine.Extensions;
 using Game;
-using Game.Purchase;
 using Zaldefen;
 using Zaldefen.UI.Popup;
-using Zaldefen.UI.Popup.OfferV2;
-using TMPro;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Audio;
 using Db;
 using Game;
-using Missions;
 using Zaldefen.Missions;
 using Zaldefen.Mixer;
 using Zaldefen.UI.Popup;

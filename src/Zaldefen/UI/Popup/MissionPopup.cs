@@ -175,7 +175,7 @@ namespace Zaldefen.UI.Popup
 		{
 			if (ActualCal != null)
 			{
-				ActualCal.Initialize(MainMissionsHandler.instance.ActualMission);
+				ActualCal.Initialize(MainMissionsHandler.instance.ActualMission, true);
 			}
 			if (complitedCall != null)
 			{

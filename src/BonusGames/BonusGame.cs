@@ -1,0 +1,8 @@
+namespace BonusGames {
+    public enum BonusGame {
+        Puzzle,
+        Memo,
+        Spinner,
+        CocktailRemember
+    }
+}

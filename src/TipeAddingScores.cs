@@ -1,0 +1,5 @@
+public enum TipeAddingScores {
+    none,
+    one,
+    two
+}

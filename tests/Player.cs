@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using System.Linq;
+using Host;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Tests
+{
+    /// <summary>
+    /// Plays the game through the host as a player would, and tells what the player sees and hears.
+    /// </summary>
+    public static class Player
+    {
+        public static readonly List<string> Said = new List<string>();
+
+        public static void Launch(int seed = 1)
+        {
+            Random.InitState(seed);
+            Engine.Said += Said.Add;
+            Program.Start();
+            Engine.Run(0.5f);
+        }
+
+        public static void Do(params string[] lines)
+        {
+            foreach (var line in lines)
+                Program.Command(line);
+        }
+
+        /// <summary>
+        /// Launches and opens the game with drink n of page 1 (0 free, 1 ads, 2 coins).
+        /// </summary>
+        public static void ToGame(int n = 0)
+        {
+            Launch();
+            Do("tap Play", "wait 1", $"tap Min_{n:D2}(Clone)", "wait 3");
+        }
+
+        public static GameObject Find(string name) => Engine.FindActive(name);
+
+        public static string Text(string name) => Find(name).GetComponent<Text>().text;
+
+        public static T One<T>() where T : Object => Object.FindObjectsOfType<T>().Single();
+
+        public static bool Heard(string sound) => Said.Contains("sound: " + sound);
+
+        public static void Tap(Component c) => Engine.Tap(c.gameObject);
+    }
+}

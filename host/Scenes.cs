@@ -48,7 +48,7 @@ namespace Host
             Btn("License", canvas, 0, -200, ui.License);
             var policy = Btn("Policy", canvas, 0, -350, ui.Policy);
             var popup = Img("LicensePopup", canvas, 0, 0, 800, 1000, "popup").gameObject;
-            Txt("LicenseText", popup.transform, 0, 300, "Sounds: freesound.org, CC BY 3.0");
+            Txt("LicenseTitle", popup.transform, 0, 300, L("license"));
             Btn("LicenseClose", popup.transform, 0, -400).gameObject.AddComponent<PopupOpener>().ObjPOPUP = popup;
             popup.SetActive(false);
             Sound(canvas, 450, 850);

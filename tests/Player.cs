@@ -13,9 +13,13 @@ namespace Tests
     {
         public static readonly List<string> Said = new List<string>();
 
-        public static void Launch(int seed = 1)
+        /// <summary>
+        /// Starts the app; with a prefs file, progress is kept there as on a phone.
+        /// </summary>
+        public static void Launch(int seed = 1, string prefsFile = null)
         {
             Random.InitState(seed);
+            Engine.PrefsFile = prefsFile;
             Engine.Said += Said.Add;
             Program.Start();
             Engine.Run(0.5f);

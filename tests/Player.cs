@@ -12,6 +12,8 @@ namespace Tests
     public static class Player
     {
         public static readonly List<string> Said = new List<string>();
+        public static readonly List<MissionType> Steps = new List<MissionType>();
+        public static readonly List<double> Paid = new List<double>();
 
         /// <summary>
         /// Starts the app; with a prefs file, progress is kept there as on a phone.
@@ -23,6 +25,8 @@ namespace Tests
             Engine.Said += Said.Add;
             Program.Start();
             Engine.Run(0.5f);
+            Zaldefen.Missions.MainMissionsHandler.instance.MainAction += Steps.Add;
+            Global.score += coins => Paid.Add(coins - Global.Scores);
         }
 
         public static void Do(params string[] lines)
@@ -39,6 +43,21 @@ namespace Tests
             Launch();
             Do("tap Play", "wait 1", $"tap Min_{n:D2}(Clone)", "wait 3");
         }
+
+        /// <summary>
+        /// Tilts the device until the glass is empty, then holds it upright.
+        /// </summary>
+        public static void DrinkUp()
+        {
+            Do("tilt 1 0 0");
+            for (var i = 0; i < 30 && !One<Game.Drink>().isEmpty; i++) Do("wait 0.5");
+            Do("tilt 0 -1 0", "wait 0.5");
+        }
+
+        /// <summary>
+        /// Shakes the device upright, which refills an empty glass.
+        /// </summary>
+        public static void Shake() => Do("tilt 0 -3 0", "tilt 0 -1 0", "wait 3");
 
         public static GameObject Find(string name) => Engine.FindActive(name);
 

@@ -56,7 +56,15 @@ namespace DG.Tweening
             {
                 if (!t.done && !t.paused && t.parent == null)
                 {
-                    t.Step(Time.deltaTime);
+                    // A callback's exception is logged and the other tweens go on, as in DOTween's safe mode.
+                    try
+                    {
+                        t.Step(Time.deltaTime);
+                    }
+                    catch (System.Exception e)
+                    {
+                        Debug.LogError(e.GetType().Name + ": " + e.Message);
+                    }
                 }
             }
             all.RemoveAll(t => t.done || (t.parent != null && t.parent.done));

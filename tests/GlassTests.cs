@@ -20,9 +20,9 @@ namespace Tests
 
         static Image Table() => Find("Glass").GetComponent<Image>();
 
-        static void OpenPanel(int drink = 0)
+        static void OpenPanel(int drink = 0, string prefsFile = null)
         {
-            ToGame(drink);
+            ToGame(drink, prefsFile);
             Do("tap GlassPanelButton", "wait 1");
         }
 
@@ -127,8 +127,7 @@ namespace Tests
         public void BuyingALockedGlassOrStickerTakesCoinsAndKeepsItUnlocked() => Isolated.Run(() =>
         {
             File.Delete(Prefs);
-            Engine.PrefsFile = Prefs;
-            OpenPanel(1);
+            OpenPanel(1, Prefs);
             var told = new List<string>();
             MainMissionsHandler.instance.MainAction += t => told.Add(t.ToString());
             MainMissionsHandler.instance.UnlockGlasses += told.Add;
@@ -146,8 +145,7 @@ namespace Tests
             Assert.Equal(new[] { "bay_one_glass", "glass_4", "bay_stickers", "stick_2" }, told);
             Isolated.Run(() =>
             {
-                Engine.PrefsFile = Prefs;
-                OpenPanel(1);
+                OpenPanel(1, Prefs);
                 Tap(Glass(4));
                 Assert.Equal("glass_4", Table().sprite.name);
                 Assert.False(Stickers().Single(s => s.SickerInfo.NumericKey == 2).lockObject.activeSelf);

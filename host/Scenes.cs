@@ -198,7 +198,7 @@ namespace Host
             call.remain = Txt("Left", card.transform, -50, -50);
             call.OkImage = Img("Check", card.transform, 200, 0, 80, 80, "check");
             call.OkGreenImage = Img("CheckGreen", call.OkImage.transform, 0, 0, 80, 80, "check_green");
-            call.OkImage.gameObject.SetActive(false);
+            call.OkGreenImage.color = new Color(1, 1, 1, 0);
             call.Rewardobject = Node("Reward", card.transform, 200, -80);
             Txt("RewardLabel", call.Rewardobject.transform, -80, 0, L("reward"));
             call.rewardText = Txt("RewardCoins", call.Rewardobject.transform, 0, 0);

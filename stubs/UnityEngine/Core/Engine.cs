@@ -289,7 +289,7 @@ namespace UnityEngine
         }
 
         // Active objects (under name, or all) as an indented tree: name, local position, a Text's
-        // text, an Image's or SpriteRenderer's sprite.
+        // text, an Image's (unless clear) or SpriteRenderer's sprite.
         public static string Show(string name = null)
         {
             var sb = new StringBuilder();
@@ -308,7 +308,7 @@ namespace UnityEngine
                 sb.Append(" \"").Append(text.text).Append('"');
             var image = g.GetComponent<Image>();
             var renderer = g.GetComponent<SpriteRenderer>();
-            var sprite = image && image.enabled && image.sprite ? image.sprite : renderer && renderer.enabled ? renderer.sprite : null;
+            var sprite = image && image.enabled && image.sprite && image.color.a > 0 ? image.sprite : renderer && renderer.enabled ? renderer.sprite : null;
             if (sprite)
                 sb.Append(" [").Append(sprite.name).Append(']');
             sb.Append('\n');

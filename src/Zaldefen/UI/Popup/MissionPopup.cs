@@ -49,8 +49,6 @@ namespace Zaldefen.UI.Popup
 				Instance_MainAction(MissionType.play_game);
 			});
 			yield return new WaitWhile(() => MainMissionsHandler.instance == null);
-			ReinitMissions();
-			initEvents();
 			// The first layout positions are saved as slide targets. The banner is then parked 1.5
 			// widths left of its resting x, so it can slide in to xEnded.
 			y2 = complitedCall.transform.localPosition.y;
@@ -60,6 +58,8 @@ namespace Zaldefen.UI.Popup
 			Vector3 position = rtComplited.localPosition;
 			position.x = rtComplited.localPosition.x - rtComplited.rect.width * 1.5f;
 			rtComplited.localPosition = position;
+			ReinitMissions();
+			initEvents();
 		}
 
 		internal void CompliteMission(bool isTwo = false)

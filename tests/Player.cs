@@ -21,7 +21,7 @@ namespace Tests
         public static void Launch(int seed = 1, string prefsFile = null)
         {
             Random.InitState(seed);
-            Engine.PrefsFile = prefsFile;
+            if (prefsFile != null) Engine.PrefsFile = prefsFile;
             Engine.Said += Said.Add;
             Program.Start();
             Engine.Run(0.5f);

@@ -1,13 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Standard_Assets.Scripts
 {
     public static class Collection
     {
+        /// <summary>
+        /// Reads the whole sequence before the first action, so an action cannot change which
+        /// items a lazy filter lets through.
+        /// </summary>
         public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
         {
-            foreach (var item in source)
+            foreach (var item in source.ToList())
                 action(item);
         }
 

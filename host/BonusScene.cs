@@ -19,6 +19,7 @@ namespace Host
             var ui = Node("BonusGames", canvas).AddComponent<BonusGameUI>();
             var root = Img("BonusCanvas", canvas, 0, 0, 1080, 1920, "bonus_back");
             root.raycastTarget = false;
+            Node("HideTween", root.transform); // GameUI leaves Escape to the bonus games while this is shown
             var frame = Node("BonusFrame", root.transform, 0, -1500, 1000, 1400);
             var offer = Node("Offer", frame.transform);
             Txt("OfferTitle", offer.transform, 0, 400, L("bonus_game"));
@@ -39,6 +40,7 @@ namespace Host
             show.onComplete.AddListener(ui.PlayShow);
             var hide = Assets.Sequence(ui.gameObject, frame.Rt(), new Vector3(0, -1500, 0));
             hide.onComplete.AddListener(ui.PlayHide);
+            hide.onComplete.AddListener(() => offer.SetActive(false));
 
             ui.Set("canvas", root.gameObject).Set("offer", offer).Set("icon", icon).Set("close", close)
                 .Set("hide", hide).Set("show", show).Set("bonus", reward).Set("_bonus", rewardIcon)
@@ -108,6 +110,7 @@ namespace Host
             var body = toy.gameObject.AddComponent<Rigidbody2D>();
             body.gravityScale = 0f;
             body.mass = 1f;
+            body.drag = 1000f; // the toy turns in place: the push of a drag barely moves it
             body.simulated = false;
             var audio = toy.gameObject.AddComponent<AudioSource>();
             audio.clip = Clip("spin", 1f);

@@ -25,11 +25,12 @@ namespace Host
             Txt("OfferTitle", offer.transform, 0, 400, L("bonus_game"));
             var icon = Img("OfferIcon", offer.transform, 0, 100, 300, 300);
             icon.raycastTarget = false;
-            Btn("PlayNow", offer.transform, 0, -250, ui.Play);
+            Btn("PlayNow", offer.transform, 0, -250, ui.Click).onClick.AddListener(ui.Play);
             Txt("PlayNowText", offer.transform, 0, -250, L("play_now"));
-            Btn("Later", offer.transform, 0, -400, ui.Close);
+            Btn("Later", offer.transform, 0, -400, ui.Click).onClick.AddListener(ui.Close);
             Txt("LaterText", offer.transform, 0, -400, L("later"));
-            var close = Btn("BonusClose", root.transform, 450, 850, ui.Close).gameObject;
+            var close = Btn("BonusClose", root.transform, 450, 850, ui.Click).gameObject;
+            close.GetComponent<Button>().onClick.AddListener(ui.Close);
 
             var reward = Img("BonusReward", root.transform, 0, -1500, 600, 600, "reward_back").gameObject;
             Txt("BonusRewardText", reward.transform, 0, 250, L("bonus"));

@@ -15,13 +15,17 @@ namespace Tests
     public class BonusTests
     {
         // Shakes the empty glass full again, then empties it.
-        static void Glass() => Do("tilt 0 -3 0", "tilt 0 -1 0", "wait 3", "tilt 1 0 0", "wait 8");
+        static void Glass()
+        {
+            Shake();
+            DrinkUp();
+        }
 
         // Opens the game with the free drink and empties two glasses: the first offer shows.
         static void Offer(int seed)
         {
-            Launch(seed);
-            Do("tap Play", "wait 1", "tap Min_00(Clone)", "wait 3", "tilt 1 0 0", "wait 8");
+            ToGame(0, seed: seed);
+            DrinkUp();
             Glass();
         }
 
@@ -48,8 +52,8 @@ namespace Tests
         [Fact]
         public void OfferShowsAfterTheSecondGlassAndLaterClosesIt() => Isolated.Run(() =>
         {
-            Launch(1);
-            Do("tap Play", "wait 1", "tap Min_00(Clone)", "wait 3", "tilt 1 0 0", "wait 8");
+            ToGame(0, seed: 1);
+            DrinkUp();
             Assert.Null(Find("BonusCanvas"));
             Glass();
             Assert.Equal("icon_Spinner", Sprite("OfferIcon"));
@@ -167,7 +171,8 @@ namespace Tests
             Launch(3);
             // Three rewards left and no puzzle: Memo needs more than its launch limit of 3.
             Unlock(k => k != "Ice2(Clone)_itsfruitCall" && k != "glass3_itsglassCall" && k != "glass_10_itsglassCall");
-            Do("tap Play", "wait 1", "tap Min_00(Clone)", "wait 3", "tilt 1 0 0", "wait 8");
+            Do("tap Play", "wait 1", "tap Min_00(Clone)", "wait 3");
+            DrinkUp();
             Glass();
             Assert.Contains(Sprite("OfferIcon"), new[] { "icon_Spinner", "icon_Recall" });
             Do("key Escape", "wait 1");

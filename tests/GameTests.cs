@@ -123,8 +123,8 @@ namespace Tests
             File.Delete(prefs);
             Isolated.Run(() =>
             {
-                Launch(prefsFile: prefs);
-                Do("tap Play", "wait 1", "tap Min_01(Clone)", "wait 3", "tap FruitPanelButton", "wait 1", "tap Fruit01(Clone)", "wait 1");
+                ToGame(1, prefs);
+                Do("tap FruitPanelButton", "wait 1", "tap Fruit01(Clone)", "wait 1");
                 Assert.Equal(Global.LocalizationDict["game_bay_m"].en, Text("OfferText"));
                 Do("tap OfferOK", "wait 0.5", "tap Fruit01(Clone)", "wait 0.5");
                 Assert.Equal(888 - 25, Global.Scores);
@@ -138,8 +138,8 @@ namespace Tests
             });
             Isolated.Run(() =>
             {
-                Launch(prefsFile: prefs);
-                Do("tap Play", "wait 1", "tap Min_01(Clone)", "wait 3", "tap FruitPanelButton", "wait 1");
+                ToGame(1, prefs);
+                Do("tap FruitPanelButton", "wait 1");
                 Assert.False(Button("Fruit01").lockObject.activeSelf);
                 Assert.False(Button("Ice2").lockObject.activeSelf);
                 Assert.True(Button("Fruit03").lockObject.activeSelf);
@@ -149,9 +149,9 @@ namespace Tests
         [Fact]
         public void TooFewCoinsForALockedFruitOffersAnAd() => Isolated.Run(() =>
         {
-            Launch();
+            ToGame();
             PlayerPrefs.SetInt("Scores", 19);
-            Do("tap Play", "wait 1", "tap Min_00(Clone)", "wait 3", "tap FruitPanelButton", "wait 1");
+            Do("tap FruitPanelButton", "wait 1");
             Tap(FirstFruit(true));
             Do("wait 1");
             Assert.Equal(Global.LocalizationDict["MainNeed"].en, Text("OfferText"));

@@ -17,17 +17,10 @@ namespace Tests
     public class MissionTests
     {
         static readonly string Prefs = Path.Combine(Path.GetTempPath(), "mission-tests.json");
-        static readonly string[] Drink = { "tilt 1 0 0", "wait 15", "tilt 0 -1 0", "wait 1" };
-        static readonly string[] Shake = { "tilt 0 -3 0", "wait 0.2", "tilt 0 -1 0", "wait 3" };
-
         /// <summary>
         /// Launches with Random seeded and opens drink 2 (coins: every fruit and topping laid out).
         /// </summary>
-        static void Open(int seed)
-        {
-            Launch(seed);
-            Do("tap Play", "wait 1", "tap Min_02(Clone)", "wait 3");
-        }
+        static void Open(int seed, string prefsFile = null) => ToGame(2, prefsFile, seed);
 
         /// <summary>
         /// A saved game whose two cards are at these places of the mission list.
@@ -61,8 +54,7 @@ namespace Tests
             File.Delete(Prefs);
             Isolated.Run(() =>
             {
-                Engine.PrefsFile = Prefs;
-                Open(1);
+                Open(1, Prefs);
                 var pulse = Find("HelpPulse").GetComponent<Image>().color.a;
                 Do("wait 0.2");
                 Assert.NotEqual(pulse, Find("HelpPulse").GetComponent<Image>().color.a);
@@ -75,8 +67,7 @@ namespace Tests
             });
             Isolated.Run(() =>
             {
-                Engine.PrefsFile = Prefs;
-                Open(1);
+                Open(1, Prefs);
                 Assert.Null(Find("HelpPulse"));
             });
             File.Delete(Prefs);
@@ -88,8 +79,7 @@ namespace Tests
             File.Delete(Prefs);
             Isolated.Run(() =>
             {
-                Engine.PrefsFile = Prefs;
-                Open(31);
+                Open(31, Prefs);
                 Do("tap HelpButton", "wait 1");
                 Assert.Equal("Drink 1 cocktail / Left: 1 / 5", Card(One));
                 Assert.Equal("Add 3 fruits / Left: 3 / button_Tubule2", Card(Two));
@@ -100,8 +90,7 @@ namespace Tests
             });
             Isolated.Run(() =>
             {
-                Engine.PrefsFile = Prefs;
-                Open(1);
+                Open(1, Prefs);
                 Assert.Equal("Add 3 fruits / Left: 2 / button_Tubule2", Card(Two));
             });
             File.Delete(Prefs);
@@ -113,7 +102,7 @@ namespace Tests
             Open(1);
             Do("tap HelpButton", "wait 1");
             var done = One;
-            Do(Drink);
+            DrinkUp();
             Assert.Equal(888 + 3 + 5, Global.Scores);
             Assert.True(done.OkGreenImage.gameObject.activeInHierarchy && done.OkGreenImage.color.a == 1);
             Assert.True(Heard("mission"));
@@ -121,7 +110,7 @@ namespace Tests
             Do("wait 1");
             Assert.False(done);
             Assert.Equal(0, One.transform.localPosition.x);
-            Do(Shake);
+            Shake();
             Do("tap FruitPanelButton", "wait 1");
             for (var i = 0; i < 3; i++)
                 DropFruit();
@@ -142,7 +131,7 @@ namespace Tests
         {
             Open(14);
             Assert.Equal("button_Tubule2", One.RewardIcon.sprite.name);
-            Do(Drink);
+            DrinkUp();
             Do("tap FruitPanelButton", "wait 1");
             Assert.False(Find("Tubule2(Clone)").transform.GetChild(0).gameObject.activeSelf);
         });
@@ -172,9 +161,9 @@ namespace Tests
         {
             SavedAt(11, 12);
             Open(1);
-            Do(Drink);
-            Do(Shake);
-            Do(Drink);
+            DrinkUp();
+            Shake();
+            DrinkUp();
             Do("tap PlayNow", "wait 2");
             foreach (var slice in Object.FindObjectsOfType<BonusGames.Puzzle.Slice>())
             {
@@ -186,7 +175,10 @@ namespace Tests
             Assert.False(One.mainDescriptionText.gameObject.activeSelf);
             Assert.Null(Find("AllDone"));
             for (var i = 0; i < 3; i++)
-                Do(Shake.Concat(Drink).ToArray());
+                {
+                    Shake();
+                    DrinkUp();
+                }
             Do("tap HelpButton", "wait 2");
             Assert.Equal(0, Find("AllDone").transform.localPosition.x);
         });
@@ -240,7 +232,7 @@ namespace Tests
                 DropFruit();
             Do("wait 1");
             Assert.Equal("Shake 1 cocktail", Two.mainDescriptionText.text);
-            Do(Drink);
+            DrinkUp();
             Assert.Equal("Blend 1 cocktail", One.mainDescriptionText.text);
         });
 

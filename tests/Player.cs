@@ -38,9 +38,9 @@ namespace Tests
         /// <summary>
         /// Launches and opens the game with drink n of page 1 (0 free, 1 ads, 2 coins).
         /// </summary>
-        public static void ToGame(int n = 0, string prefsFile = null)
+        public static void ToGame(int n = 0, string prefsFile = null, int seed = 1)
         {
-            Launch(prefsFile: prefsFile);
+            Launch(seed, prefsFile);
             Do("tap Play", "wait 1", $"tap Min_{n:D2}(Clone)", "wait 3");
         }
 

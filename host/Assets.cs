@@ -119,19 +119,16 @@ namespace Host
 
         static GameObject FruitButton(string name, bool locked, coastType price, bool isIce = false, bool isToople = false)
         {
-            var root = Engine.Prefab(name);
-            root.AddComponent<RectTransform>().sizeDelta = new Vector2(100, 100);
-            root.AddComponent<Image>().sprite = Art("button_" + name);
-            root.AddComponent<Button>();
+            var root = ItemButton(name, out var lockObject, out var coastText);
+            root.GetComponent<Image>().sprite = Art("button_" + name);
             var button = root.AddComponent<InstFruitButton>();
             button.IDString = name;
             button.isLock = locked;
             button.isIce = isIce;
             button.isToople = isToople;
             button.coastType = price;
-            button.lockObject = Img("Lock", root.transform, 0, 0, 100, 100, "lock").gameObject;
-            button.lockObject.GetComponent<Image>().raycastTarget = false;
-            button.coastText = Txt("Price", button.lockObject.transform, 0, -40);
+            button.lockObject = lockObject;
+            button.coastText = coastText;
             button.InstObjects = new List<GameObject> { Thing("Thing_" + name, isToople) };
             return root;
         }

@@ -177,16 +177,11 @@ namespace Host
         /// </summary>
         static GameObject ItemButton<T>(string name) where T : Component
         {
-            var root = Engine.Prefab(name);
-            root.AddComponent<RectTransform>().sizeDelta = new Vector2(100, 100);
-            root.AddComponent<Image>();
-            root.AddComponent<Button>();
-            var lockObject = Img("Lock", root.transform, 0, 0, 100, 100, "lock").gameObject;
-            lockObject.GetComponent<Image>().raycastTarget = false;
+            var root = Build.ItemButton(name, out var lockObject, out var price);
             var selected = Img("Selected", root.transform, 0, 0, 100, 100, "selected");
             selected.raycastTarget = false;
             root.AddComponent<T>().Set("lockObject", lockObject).Set("SelectedObject", selected.gameObject)
-                .Set("coastText", Txt("Price", lockObject.transform, 0, -40));
+                .Set("coastText", price);
             return root;
         }
 

@@ -221,6 +221,7 @@ namespace Tests
             Assert.NotNull(Find("Drink_00(Clone)"));
             Do("key Escape", "wait 1");
             Assert.NotNull(Find("Play"));
+            Assert.DoesNotContain(Said, s => s.StartsWith("exception"));
         });
     }
 }

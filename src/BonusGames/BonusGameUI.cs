@@ -89,7 +89,7 @@ namespace BonusGames {
         }
 
         private void Update() {
-            if (!Input.GetKeyDown(KeyCode.Escape)) return;
+            if (!Input.GetKeyDown(KeyCode.Escape) || !canvas.activeSelf) return;
             // Escape closes the reward view first when it is shown; otherwise it closes the whole
             // game.
             if (bonus.activeSelf) {

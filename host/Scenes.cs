@@ -32,7 +32,7 @@ namespace Host
 
         static void Sound(Transform canvas, float x, float y)
         {
-            var button = Btn("Sound", canvas, x, y, null, "sound_on");
+            var button = Btn("Sound", canvas, x, y, null, "sound_off");
             var sound = button.gameObject.AddComponent<UI.Buttons.SoundButton>();
             sound.img = button.GetComponent<Image>();
             sound.mute = Art("sound_off");

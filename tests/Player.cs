@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Host;
 using UnityEngine;
 using UnityEngine.UI;
@@ -60,6 +61,11 @@ namespace Tests
         public static void Shake() => Do("tilt 0 -3 0", "tilt 0 -1 0", "wait 3");
 
         public static GameObject Find(string name) => Engine.FindActive(name);
+
+        /// <summary>
+        /// What `show` prints in brackets on the object's own line: its sprite, and its colour when not white.
+        /// </summary>
+        public static string Look(string name) => Regex.Match(Program.Command("show " + name), @"^[^\n]*? \[([^\]]+)\]").Groups[1].Value;
 
         public static string Text(string name) => Find(name).GetComponent<Text>().text;
 

@@ -54,11 +54,13 @@ namespace Tests
         public void SoundButtonPlaysAndMutesTheIdleMusic() => Isolated.Run(() =>
         {
             Launch();
+            Assert.Equal("sound_off", Look("Sound"));
+            Assert.False(Heard("idle"));
             Do("tap Sound");
             Assert.True(Heard("idle"));
-            Assert.Equal("sound_on", Find("Sound").GetComponent<UnityEngine.UI.Image>().sprite.name);
+            Assert.Equal("sound_on", Look("Sound"));
             Do("tap Sound");
-            Assert.Equal("sound_off", Find("Sound").GetComponent<UnityEngine.UI.Image>().sprite.name);
+            Assert.Equal("sound_off", Look("Sound"));
             Assert.DoesNotContain(Find("SoundController(Clone)").GetComponents<AudioSource>(), s => s.clip?.name == "idle" && s.isPlaying);
         });
 

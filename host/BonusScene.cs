@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using BonusGames;
 using BonusGames.Puzzle;
 using BonusGames.Spinner;
+using Standard_Assets.Scripts;
 using UI.Popup;
 using UnityEngine;
 using UnityEngine.UI;
@@ -134,6 +135,7 @@ namespace Host
             var cocktail = Img("TargetCocktail", game.transform, 0, -500, 200, 200);
             cocktail.raycastTarget = false;
             var show = Assets.Sequence(game.gameObject, cocktail.gameObject.Rt(), new Vector3(0, -480, 0), 0.5f);
+            show.onComplete.AddListener(() => { cocktail.SetAlpha(1f); cocktail.transform.localScale = Vector3.one; });
             show.onComplete.AddListener(game.StartGame);
             game.Set("cards", cards).Set("blueCocktail", Art("cocktail_blue")).Set("redCocktail", Art("cocktail_red"))
                 .Set("greenCocktail", Art("cocktail_green")).Set("cocktail", cocktail).Set("show", show)

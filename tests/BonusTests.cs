@@ -35,7 +35,6 @@ namespace Tests
                 Db.Db.UnlockKey(r.key);
         }
 
-        static string Sprite(string name) => Find(name).GetComponent<Image>().sprite.name;
 
         static string Face(Card c) => c.GetComponentsInChildren<Image>(true)[1].sprite.name;
 
@@ -56,7 +55,7 @@ namespace Tests
             DrinkUp();
             Assert.Null(Find("BonusCanvas"));
             Glass();
-            Assert.Equal("icon_Spinner", Sprite("OfferIcon"));
+            Assert.Equal("icon_Spinner", Look("OfferIcon"));
             Assert.True(Heard("offer_open"));
             Do("tap Later", "wait 1");
             Assert.Null(Find("BonusCanvas"));
@@ -82,7 +81,7 @@ namespace Tests
                 Assert.Equal(s.originRect.position, (Vector2)s.rt.localPosition);
             }
             Assert.Equal(0, PlayerPrefs.GetInt(key, 1));
-            Assert.Equal(Db.Db.GetBonus(key).name, Sprite("BonusRewardIcon"));
+            Assert.Equal(Db.Db.GetBonus(key).name, Look("BonusRewardIcon"));
         });
 
         [Fact]
@@ -135,11 +134,14 @@ namespace Tests
             Shown("Recall", "20", "3");
             Do("wait 4.5");
             var cards = Find("Recall").GetComponentsInChildren<Card>();
-            Tap(cards.First(c => Face(c) != Sprite("TargetCocktail")));
+            var target = Look("TargetCocktail");
+            Assert.StartsWith("cocktail_", target);
+            Tap(cards.First(c => Face(c) != target));
             Do("wait 2");
             Assert.Equal("ATTEMPT: 2", Text("RecallAttempts"));
             Do("wait 4.5");
-            foreach (var c in cards.Where(c => Face(c) == Sprite("TargetCocktail")))
+            target = Look("TargetCocktail");
+            foreach (var c in cards.Where(c => Face(c) == target).ToList())
                 Tap(c);
             Do("wait 1");
             Assert.NotNull(Find("BonusReward"));
@@ -153,7 +155,7 @@ namespace Tests
             const string key = "Fruit19(Clone)_itsfruitCall"; // not laid out for this drink
             Assert.DoesNotContain(Find("Panels").GetComponentsInChildren<Zaldefen.UI.Buttons.InstFruitButton>(true), b => b.keyString == key);
             Do("tap PlayNow", "wait 1", "drag SpinnerToy 100 0 0 150", "wait 1");
-            Assert.Equal("bonus_fruit19", Sprite("BonusRewardIcon"));
+            Assert.Equal("bonus_fruit19", Look("BonusRewardIcon"));
             Assert.Equal("False", PlayerPrefs.GetString(key));
             Assert.Equal(1, PlayerPrefs.GetInt("mission_status_PROGRESS_12"));
             Do("wait 3");
@@ -174,7 +176,7 @@ namespace Tests
             Do("tap Play", "wait 1", "tap Min_00(Clone)", "wait 3");
             DrinkUp();
             Glass();
-            Assert.Contains(Sprite("OfferIcon"), new[] { "icon_Spinner", "icon_Recall" });
+            Assert.Contains(Look("OfferIcon"), new[] { "icon_Spinner", "icon_Recall" });
             Do("key Escape", "wait 1");
             Unlock(k => true);
             Glass();
@@ -193,7 +195,7 @@ namespace Tests
             Do("wait 5");
             Assert.Equal("TIME: 20", Text("RecallTimer"));
             var cards = Find("Recall").GetComponentsInChildren<Card>();
-            Tap(cards.First(c => Face(c) != Sprite("TargetCocktail")));
+            Tap(cards.First(c => Face(c) != Look("TargetCocktail")));
             Do("wait 2");
             Assert.Equal("ATTEMPT: 1", Text("RecallAttempts"));
             Do("wait 4.5", "wait 20");

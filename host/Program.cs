@@ -45,7 +45,7 @@ namespace Host
             switch (w[0])
             {
                 case "tap":
-                    if (!Engine.Tap(w[1])) Console.WriteLine("nothing to tap: " + w[1]);
+                    if (!Engine.Tap(w[1], w.Length > 2 ? int.Parse(w[2]) : 1)) Console.WriteLine("nothing to tap: " + w[1]);
                     break;
                 case "drag":
                     if (!Engine.Drag(w[1], F(2), F(3), F(4), F(5))) Console.WriteLine("nothing to drag: " + w[1]);

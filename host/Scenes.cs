@@ -137,7 +137,8 @@ namespace Host
             gas.StickersTransform = Node("StickerRows", glass.transform, 0, -100, 550, 500).Rt();
             gas.ScrollRectOBJ = Node("StickerScroll", glass.transform, 0, -100, 550, 500);
             gas.sizeEmpty = 300;
-            gas.CPicker = Node("ColorPicker", canvas, 300, -200, 300, 300).AddComponent<uCPf.ColorPicker>();
+            gas.CPicker = Img("ColorPicker", canvas, 300, -200, 300, 300).gameObject.AddComponent<uCPf.ColorPicker>();
+            gas.CPicker.colorChanged.AddListener(c => gas.glassImage.color = c);
             gas.CPicker.gameObject.SetActive(false);
             gas.glassesCallPrefab = ItemButton<Zaldefen.UI.Buttons.GlassButton>("GlassCall");
             gas.stickerCallPrefab = ItemButton<Zaldefen.UI.Buttons.StickerButton>("StickerCall");

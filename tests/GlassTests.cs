@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -39,25 +40,33 @@ namespace Tests
         });
 
         [Fact]
-        public void TappingGlassesSwapsTintsAndClearsTheTable() => Isolated.Run(() =>
+        public void GlassesAndStickersAreChosenTintedSwappedAndCleared() => Isolated.Run(() =>
         {
-            OpenPanel();
-            Tap(Glass(2));
-            Assert.Equal("glass_2", Table().sprite.name);
-            Assert.True(Glass(2).SelectedObject.activeSelf);
-            Assert.False(Glass(1).SelectedObject.activeSelf);
-            Tap(Glass(2));
-            var picker = One<uCPf.ColorPicker>();
-            Assert.True(picker.gameObject.activeInHierarchy);
-            Assert.Equal(0.4f, picker.hsv.s);
-            Assert.Equal(new Color(1, 0, 0, 1), Table().color);
-            Tap(Stickers().First(s => !s.SickerInfo.isLock));
-            Tap(Glass(2));
-            Assert.Null(Table().sprite);
-            Assert.Equal(0f, Table().color.a);
-            Assert.Null(Find("StickerOnGlass(Clone)"));
-            Assert.False(picker.gameObject.activeSelf);
-            Assert.False(Glass(2).SelectedObject.activeSelf);
+            OpenPanel(1);
+            Do("tap GlassCall(Clone) 2");
+            Assert.Equal("glass_2", Look("Glass"));
+            var list = Show("GlassList");
+            Assert.Single(Regex.Matches(list, "Selected"));
+            Assert.Matches(@"glass_button_2\]\n +Selected", list);
+            Do("tap GlassCall(Clone) 2");
+            Assert.Equal("glass_2 #FF0000", Look("Glass"));
+            Do("drag ColorPicker 200 0");
+            var tint = Look("Glass");
+            Assert.Matches("^glass_2 #[0-9A-F]{6}$", tint);
+            Assert.NotEqual("glass_2 #FF0000", tint);
+            Do("tap StickerCall(Clone) 3", "tap StickerCall(Clone) 5");
+            var onGlass = Regex.Matches(Show("Glass"), @"StickerOnGlass\(Clone\) \S+ \S+ \[(\w+)\]");
+            Assert.StartsWith("sticker_5_", Assert.Single(onGlass).Groups[1].Value);
+            var rows = Show("StickerRows");
+            Assert.Single(Regex.Matches(rows, "Selected"));
+            Assert.Matches(@"sticker_button_5\]\n +Selected", rows);
+            Do("tap StickerCall(Clone) 5", "wait 0.1");
+            Assert.DoesNotContain("StickerOnGlass", Show("Glass"));
+            Assert.DoesNotContain("Selected", Show("StickerRows"));
+            Do("tap StickerCall(Clone) 1", "tap GlassCall(Clone) 2");
+            Assert.Equal("Glass (0, -200)\n", Show("Glass"));
+            Assert.Null(Find("ColorPicker"));
+            Assert.DoesNotContain("Selected", Show("GlassList"));
         });
 
         [Fact]
@@ -75,7 +84,7 @@ namespace Tests
         });
 
         [Fact]
-        public void StickersGoOnTheGlassAnimatedAndComeOffOrSwap() => Isolated.Run(() =>
+        public void StickersGoOnTheGlassAnimated() => Isolated.Run(() =>
         {
             OpenPanel();
             var free = Stickers().Where(s => !s.SickerInfo.isLock).ToArray();
@@ -86,16 +95,6 @@ namespace Tests
             var shown = Enumerable.Range(0, 6).Select(_ => { Do("wait 0.7"); return placed.GetComponent<Image>().sprite.name; }).ToList();
             Assert.True(shown.Distinct().Count() > 1);
             Assert.All(shown, n => Assert.StartsWith($"sticker_{free[0].SickerInfo.NumericKey}_", n));
-            Tap(free[1]);
-            Do("wait 0.1");
-            Assert.False(placed);
-            Assert.Single(Object.FindObjectsOfType<Anim.AnimationStickers>());
-            Assert.True(free[1].SelectedObject.activeSelf);
-            Assert.False(free[0].SelectedObject.activeSelf);
-            Tap(free[1]);
-            Do("wait 0.1");
-            Assert.Empty(Object.FindObjectsOfType<Anim.AnimationStickers>());
-            Assert.False(free[1].SelectedObject.activeSelf);
         });
 
         [Fact]

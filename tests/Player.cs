@@ -62,10 +62,12 @@ namespace Tests
 
         public static GameObject Find(string name) => Engine.FindActive(name);
 
+        public static string Show(string name) => Program.Command("show " + name);
+
         /// <summary>
         /// What `show` prints in brackets on the object's own line: its sprite, and its colour when not white.
         /// </summary>
-        public static string Look(string name) => Regex.Match(Program.Command("show " + name), @"^[^\n]*? \[([^\]]+)\]").Groups[1].Value;
+        public static string Look(string name) => Regex.Match(Show(name), @"^[^\n]*? \[([^\]]+)\]").Groups[1].Value;
 
         public static string Text(string name) => Find(name).GetComponent<Text>().text;
 

@@ -1,6 +1,9 @@
-// Stand-in for the uCPf colour picker: its hsv and the colour that follows from it.
+// Stand-in for the uCPf colour picker: its hsv and the colour that follows from it; a drag turns
+// the hue by its horizontal move (a whole turn per 1000 units) and raises colorChanged.
 using System;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
 
 namespace uCPf
 {
@@ -10,9 +13,17 @@ namespace uCPf
         public float h, s, v;
     }
 
-    public class ColorPicker : MonoBehaviour
+    public class ColorPicker : MonoBehaviour, IDragHandler
     {
         public HSV hsv = new HSV { h = 0f, s = 1f, v = 1f };
+
+        public UnityEvent<Color> colorChanged = new UnityEvent<Color>();
+
+        public void OnDrag(PointerEventData eventData)
+        {
+            hsv.h += eventData.delta.x / 1000f;
+            colorChanged.Invoke(color);
+        }
 
         public Color color
         {

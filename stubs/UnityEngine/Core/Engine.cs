@@ -157,9 +157,10 @@ namespace UnityEngine
                 Frame();
         }
 
-        public static GameObject FindActive(string name) => World.Scene(true).FirstOrDefault(g => g.name == name);
+        // The k-th (from 1) active object of that name, in the order Show lists them.
+        public static GameObject FindActive(string name, int k = 1) => World.Scene(true).Where(g => g.name == name).ElementAtOrDefault(k - 1);
 
-        public static bool Tap(string name) => Tap(FindActive(name));
+        public static bool Tap(string name, int k = 1) => Tap(FindActive(name, k));
 
         // Press (one frame), then release and click (one frame).
         public static bool Tap(GameObject go)
@@ -289,7 +290,7 @@ namespace UnityEngine
         }
 
         // Active objects (under name, or all) as an indented tree: name, local position, a Text's
-        // text, an Image's (unless clear) or SpriteRenderer's sprite.
+        // text, an Image's (unless clear) or SpriteRenderer's sprite, and its colour unless white.
         public static string Show(string name = null)
         {
             var sb = new StringBuilder();
@@ -308,14 +309,21 @@ namespace UnityEngine
                 sb.Append(" \"").Append(text.text).Append('"');
             var image = g.GetComponent<Image>();
             var renderer = g.GetComponent<SpriteRenderer>();
-            var sprite = image && image.enabled && image.sprite && image.color.a > 0 ? image.sprite : renderer && renderer.enabled ? renderer.sprite : null;
+            var shownImage = image && image.enabled && image.sprite && image.color.a > 0;
+            var sprite = shownImage ? image.sprite : renderer && renderer.enabled ? renderer.sprite : null;
             if (sprite)
-                sb.Append(" [").Append(sprite.name).Append(']');
+            {
+                var c = shownImage ? image.color : renderer.color;
+                var rgb = Hex(c.r) + Hex(c.g) + Hex(c.b);
+                sb.Append(" [").Append(sprite.name).Append(rgb == "FFFFFF" ? "" : " #" + rgb).Append(']');
+            }
             sb.Append('\n');
             foreach (var c in g.transform.children)
                 if (c.go.activeSelf)
                     Print(c.go, depth + 1, sb);
         }
+
+        static string Hex(float v) => ((int)Math.Round(Mathf.Clamp(v, 0f, 1f) * 255)).ToString("X2");
 
         static string F(float v) => v.ToString("0.##", CultureInfo.InvariantCulture);
     }

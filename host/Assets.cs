@@ -37,7 +37,7 @@ namespace Host
             Engine.RegisterAsset("AdPopupCanvas", AdPopupCanvas());
             Engine.RegisterAsset("SoundController", SoundController());
             var ads = Engine.Prefab("UnityAds");
-            ads.AddComponent<Ads.UnityAd>().Set("gameId", "1000000");
+            ads.AddComponent<Ads.UnityAd>();
             Engine.RegisterAsset("UnityAds", ads);
             for (var i = 0; i < Drinks; i++)
             {
@@ -227,9 +227,7 @@ namespace Host
         static GameObject Admob()
         {
             var root = Engine.Prefab("Admob");
-            root.AddComponent<Ads.AdmobController>()
-                .Set("androidBanner", "ca-app-pub-3940256099942544/6300978111")
-                .Set("androidInterstitial", "ca-app-pub-3940256099942544/1033173712");
+            root.AddComponent<Ads.AdmobController>();
             return root;
         }
 

@@ -15,27 +15,16 @@ namespace Ads
 
 		public static UnityAd instance { get; private set; }
 
-		[SerializeField] private string gameId;
-		[SerializeField] private string placementId = "rewardedVideo";
-		[SerializeField] private bool testMode = true;
-
 		private void Awake()
 		{
 			DontDestroyOnLoad(gameObject);
 			instance = this;
-			Advertisement.Initialize(gameId, testMode);
 			onWatchAdAccepted.Subscribe(ShowRewarded);
 		}
 
 		private void ShowRewarded(Action reward)
 		{
-			if (!Advertisement.IsReady(placementId))
-			{
-				Toast.Show(Localizations.Localization.GetString("ad_error"));
-				return;
-			}
-
-			Advertisement.Show(placementId, new ShowOptions
+			Advertisement.Show("rewardedVideo", new ShowOptions
 			{
 				resultCallback = result =>
 				{

@@ -17,12 +17,6 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        static bool initialized;
-
-        public static void Initialize(string gameId, bool testMode) => initialized = true;
-
-        public static bool IsReady(string placementId) => initialized;
-
         public static void Show(string placementId, ShowOptions options)
         {
             Engine.Say("ad: rewarded video");

@@ -1,8 +1,7 @@
 namespace AsyncScene {
     /// <summary>
-    /// A scene's controller that can hold back the activation of the next scene.
+    /// Marks a scene's controller, which loads the next scene.
     /// </summary>
     public interface IAsyncLoadable {
-        bool allowSceneActivation { get; }
     }
 }

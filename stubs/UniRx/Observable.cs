@@ -50,12 +50,6 @@ namespace UniRx
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext) =>
             global::System.ObservableExtensions.Subscribe(source, onNext);
 
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError) =>
-            global::System.ObservableExtensions.Subscribe(source, onNext, onError);
-
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted) =>
-            global::System.ObservableExtensions.Subscribe(source, onNext, onCompleted);
-
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted) =>
             global::System.ObservableExtensions.Subscribe(source, onNext, onError, onCompleted);
     }

@@ -15,7 +15,6 @@ namespace UnityEngine
         public bool loop;
         public bool playOnAwake = true;
         public float pitch = 1f;
-        public float volume = 1f;
 
         bool playing;
         float start;

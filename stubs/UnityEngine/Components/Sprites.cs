@@ -11,10 +11,9 @@ namespace UnityEngine
     {
         public Texture2D texture;
         public Rect textureRect;
-        public Rect rect;
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-            new Sprite { texture = texture, textureRect = rect, rect = rect };
+            new Sprite { texture = texture, textureRect = rect };
     }
 
     public class Texture2D : Object

@@ -207,7 +207,6 @@ namespace UnityEngine
             Frame(() =>
             {
                 Fire<IPointerUpHandler>(go, h => h.OnPointerUp(Data(end)));
-                Fire<IEndDragHandler>(go, h => h.OnEndDrag(Data(end)));
             });
             return true;
         }
@@ -241,14 +240,13 @@ namespace UnityEngine
         static void Press(Vector2 p)
         {
             Input.mousePosition = p;
-            Input.down = Input.held = true;
+            Input.down = true;
         }
 
         static void Release(Vector2 p)
         {
             Input.mousePosition = p;
             Input.up = true;
-            Input.held = false;
         }
 
         static PointerEventData Data(Vector2 position, Vector2 delta = default) => new PointerEventData { position = position, delta = delta };

@@ -14,8 +14,6 @@ namespace UnityEngine
 
         public static float deltaTime => delta;
 
-        public static float unscaledDeltaTime => Engine.FrameTime;
-
         public static float fixedDeltaTime => 0.02f;
     }
 
@@ -23,7 +21,7 @@ namespace UnityEngine
     public static class Input
     {
         internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-        internal static bool down, up, held;
+        internal static bool down, up;
 
         public static Vector3 mousePosition { get; internal set; }
 
@@ -31,13 +29,9 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
 
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
-
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
 
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
-
-        public static bool GetMouseButton(int button) => button == 0 && held;
 
         internal static void EndFrame()
         {
@@ -49,11 +43,7 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
-        Escape = 27,
-        Space = 32
+        Escape = 27
     }
 
     public static class Application
@@ -91,8 +81,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Engine.Say(message?.ToString() ?? "Null");
-
         public static void LogWarning(object message) => Engine.Say("warning: " + message);
 
         public static void LogError(object message) => Engine.Say("error: " + message);

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine (Unity engine): Object, the base of every engine object, and ScriptableObject.
-using System;
 using System.Linq;
 
 namespace UnityEngine
@@ -11,8 +10,6 @@ namespace UnityEngine
         internal bool destroyed;
 
         public virtual string name { get; set; } = "";
-
-        public int GetInstanceID() => id;
 
         static bool Dead(Object o) => o is null || o.destroyed;
 
@@ -61,6 +58,5 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
     }
 }

@@ -30,12 +30,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => values.ContainsKey(key);
 
-        public static void DeleteAll()
-        {
-            values.Clear();
-            Save();
-        }
-
         public static void Save()
         {
             if (file != null)

@@ -29,7 +29,7 @@ namespace UnityEngine
             set => lr = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
 
         public Transform parent { get => parentT; set => SetParent(value); }
 

@@ -34,11 +34,6 @@ namespace UnityEngine.EventSystems
         void OnDrag(PointerEventData eventData);
     }
 
-    public interface IEndDragHandler : IEventSystemHandler
-    {
-        void OnEndDrag(PointerEventData eventData);
-    }
-
     public class BaseEventData
     {
     }
@@ -54,17 +49,11 @@ namespace UnityEngine.EventSystems
 
     public enum EventTriggerType
     {
-        PointerDown,
-        PointerUp,
-        PointerClick,
-        BeginDrag,
-        Drag,
-        EndDrag
+        PointerUp
     }
 
     // Each event runs the callbacks of the entries for its type.
-    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IBeginDragHandler,
-        IDragHandler, IEndDragHandler
+    public class EventTrigger : MonoBehaviour, IPointerUpHandler
     {
         [Serializable]
         public class TriggerEvent : UnityEvent<BaseEventData>
@@ -74,7 +63,7 @@ namespace UnityEngine.EventSystems
         [Serializable]
         public class Entry
         {
-            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public EventTriggerType eventID;
             public TriggerEvent callback = new TriggerEvent();
         }
 
@@ -91,17 +80,7 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public void OnPointerDown(PointerEventData eventData) => Run(EventTriggerType.PointerDown, eventData);
-
         public void OnPointerUp(PointerEventData eventData) => Run(EventTriggerType.PointerUp, eventData);
-
-        public void OnPointerClick(PointerEventData eventData) => Run(EventTriggerType.PointerClick, eventData);
-
-        public void OnBeginDrag(PointerEventData eventData) => Run(EventTriggerType.BeginDrag, eventData);
-
-        public void OnDrag(PointerEventData eventData) => Run(EventTriggerType.Drag, eventData);
-
-        public void OnEndDrag(PointerEventData eventData) => Run(EventTriggerType.EndDrag, eventData);
     }
 
     public abstract class UIBehaviour : MonoBehaviour

@@ -10,22 +10,7 @@ namespace UnityEngine.UI
 
         public Image image => GetComponent<Image>();
 
-        protected bool IsInteractable()
-        {
-            if (!interactable || !enabled)
-            {
-                return false;
-            }
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var group = t.GetComponent<CanvasGroup>();
-                if (group != null && group.enabled && !group.interactable)
-                {
-                    return false;
-                }
-            }
-            return true;
-        }
+        protected bool IsInteractable() => interactable && enabled;
     }
 
     public class Button : Selectable, IPointerClickHandler

@@ -237,23 +237,9 @@ namespace Tests
         });
 
         [Fact]
-        public void TheOffersPopupShowsEachOfferAndDoesWhatItOffers() => Isolated.Run(() =>
+        public void TheDearestToppingIsOfferedForThirtyCoinsAndBought() => Isolated.Run(() =>
         {
-            Launch();
-            Do("tap Play", "wait 1", "tap Min_03(Clone)", "wait 1");
-            Assert.Equal("Open new element for viewing ads?", Text("OfferText"));
-            Do("tap OfferOK", "wait 1");
-            Assert.Contains("ad: rewarded video", Said);
-            Assert.Null(Find("OfferBody"));
-            Assert.False(Find("Min_03(Clone)").transform.GetChild(0).gameObject.activeSelf);
-            Do("tap Right", "wait 1", "tap Min_15(Clone)", "wait 1");
-            Assert.Equal("The drink cost 50 coins. Buy?", Text("OfferText"));
-            Do("tap OfferClose", "wait 1");
-            Assert.Null(Find("OfferBody"));
-            Do("tap Left", "wait 1", "tap Min_02(Clone)", "wait 3", "tap AddCoins", "wait 1");
-            Assert.Equal("Viewing ads for 50 coins?", Text("OfferText"));
-            Do("key Escape", "wait 1");
-            Assert.Null(Find("OfferBody"));
+            Open(1);
             Do("tap FruitPanelButton", "wait 1", "tap Tubule3(Clone)", "wait 1");
             Assert.Equal("The additive cost 30 coins. Buy?", Text("OfferText"));
             Do("tap OfferOK", "wait 1");

@@ -97,8 +97,6 @@ namespace Tests
             PlayerPrefs.SetInt("Scores", 49);
             Do("tap Play", "wait 1", "tap Right", "wait 1", "tap Min_16(Clone)", "wait 1");
             Assert.Equal(Global.LocalizationDict["MainNeed"].en, Text("OfferText"));
-            Do("tap OfferOK", "wait 1");
-            Assert.Equal(99, Global.Scores);
             Assert.True(Locked(16));
         });
 

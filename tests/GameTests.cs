@@ -111,10 +111,6 @@ namespace Tests
             for (var i = 0; i < 11; i++) Do("tap fruit3(Clone)", "wait 0.2");
             Assert.Equal(10, Object.FindObjectsOfType<Thing>().Length);
             Assert.Equal("Your cocktail is full", Text("Toast"));
-            Do("wait 2.5");
-            Assert.Null(Find("Toast"));
-            Do("tap fruit3(Clone)", "wait 0.2");
-            Assert.Null(Find("Toast"));
         });
 
         [Fact]

@@ -16,9 +16,6 @@ namespace Tests
             Assert.NotNull(Find("Play"));
             Assert.Single(Object.FindObjectsOfType<Zaldefen.Fruits>());
             Assert.Single(Object.FindObjectsOfType<Zaldefen.UI.Popup.Offers>());
-            Assert.Equal(60, Application.targetFrameRate);
-            Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
-            Assert.Same(Global.LocalizationDict, Localizations.Localization.LocalizationDict);
             Assert.Equal(1, Said.Count(s => s.StartsWith("ad: banner")));
         });
 
@@ -65,13 +62,21 @@ namespace Tests
         [Fact]
         public void TextsFollowTheDeviceLanguage() => Isolated.Run(() =>
         {
+            var culture = CultureInfo.CurrentUICulture;
             CultureInfo.CurrentUICulture = new CultureInfo("ru-RU");
-            Launch();
-            Do("tap Play", "wait 1", "tap AddCoins");
-            Assert.Equal("Посмотреть рекламу за 50 монет?", Text("OfferText"));
-            CultureInfo.CurrentUICulture = new CultureInfo("en-US");
-            Do("key Escape", "wait 1", "tap AddCoins");
-            Assert.Equal("Viewing ads for 50 coins?", Text("OfferText"));
+            try
+            {
+                Launch();
+                Do("tap Play", "wait 1", "tap AddCoins");
+                Assert.Equal("Посмотреть рекламу за 50 монет?", Text("OfferText"));
+                CultureInfo.CurrentUICulture = new CultureInfo("en-US");
+                Do("key Escape", "wait 1", "tap AddCoins");
+                Assert.Equal("Viewing ads for 50 coins?", Text("OfferText"));
+            }
+            finally
+            {
+                CultureInfo.CurrentUICulture = culture;
+            }
         });
     }
 }

@@ -205,10 +205,7 @@ namespace UnityEngine
             }
             var end = start + move;
             Release(end);
-            Frame(() =>
-            {
-                Fire<IPointerUpHandler>(go, h => h.OnPointerUp(Data(end)));
-            });
+            Frame(() => Fire<IPointerUpHandler>(go, h => h.OnPointerUp(Data(end))));
             return true;
         }
 

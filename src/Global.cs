@@ -347,7 +347,7 @@ public static class Global
         tmp.Add("added_toople",
             new Localizations.Localization.StrFormat()
             {
-                en = "Add {0} tubules",
+                en = "Add {0} tubule",
                 ru = "Добавить {0} трубочку",
             });
         tmp.Add("added_toople2",
@@ -423,9 +423,9 @@ public static class Global
         tmp.Add("bay_fruits",
             new Localizations.Localization.StrFormat() { en = "Buy {0} fruit", ru = "Купить {0} фрукт", });
         tmp.Add("bay_fruits2",
-            new Localizations.Localization.StrFormat() { en = "Buy {0} fruit", ru = "Купить {0} фрукта", });
+            new Localizations.Localization.StrFormat() { en = "Buy {0} fruits", ru = "Купить {0} фрукта", });
         tmp.Add("bay_fruits3",
-            new Localizations.Localization.StrFormat() { en = "Buy {0} fruit", ru = "Купить {0} фруктов", });
+            new Localizations.Localization.StrFormat() { en = "Buy {0} fruits", ru = "Купить {0} фруктов", });
 
         // The 50 in these texts is written out by hand and does not follow popMoneyCoins.
         tmp.Add("watch_ads",
@@ -475,11 +475,10 @@ public static class Global
             en = "Win {0} games",
             ru = "Выиграть {0} игры",
         });
-        // The Russian text is the same as the "2" variant.
         tmp.Add(MissionType.play_game + "3", new Localizations.Localization.StrFormat()
         {
             en = "Win {0} games",
-            ru = "Выиграть {0} игры",
+            ru = "Выиграть {0} игр",
         });
         #endregion
 

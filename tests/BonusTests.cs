@@ -66,6 +66,9 @@ namespace Tests
         public void PuzzleSwapsSlicesAndWinsWhenAllAreInPlace() => Isolated.Run(() =>
         {
             Offer(2);
+            Do("tap PlayNow", "wait 1", "tap BonusClose", "wait 2");
+            for (var i = 0; i < 3; i++) Glass();
+            // The second Puzzle reuses the slices of the first.
             Do("tap PlayNow", "wait 1");
             Shown("Puzzle", "60", "1");
             var slices = Find("PuzzleField").GetComponentsInChildren<Slice>();
@@ -77,8 +80,10 @@ namespace Tests
             while ((s = slices.FirstOrDefault(x => x.rect != x.originRect)) != null)
             {
                 var by = s.originRect.position - (Vector2)s.rt.localPosition;
+                var heard = Said.Count(x => x.StartsWith("sound: fx_puzzle_0"));
                 Do($"drag {s.name} {by.x} {by.y}", "wait 0.5");
                 Assert.Equal(s.originRect.position, (Vector2)s.rt.localPosition);
+                Assert.Equal(heard + 1, Said.Count(x => x.StartsWith("sound: fx_puzzle_0")));
             }
             Assert.Equal(0, PlayerPrefs.GetInt(key, 1));
             Assert.Equal(Db.Db.GetBonus(key).name, Look("BonusRewardIcon"));

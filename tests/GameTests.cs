@@ -199,6 +199,9 @@ namespace Tests
             Assert.Contains(Object.FindObjectsOfType<Thing>(), t => !t.isTubule);
             Do("wait 5", "tap fruit3(Clone)", "wait 0.2", "tap MixerButton", "wait 5");
             Assert.Single(Steps, MissionType.mixed);
+            // On again while it still slides back: the head stays shown.
+            Do("tap MixerButton", "wait 1", "tap MixerButton", "wait 0.1", "tap MixerButton", "wait 1");
+            Assert.NotNull(Find("MixerHead"));
         });
 
         [Fact]

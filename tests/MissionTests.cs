@@ -94,6 +94,13 @@ namespace Tests
                 Assert.Equal("Add 3 fruits / Left: 2 / button_Tubule2", Card(Two));
             });
             File.Delete(Prefs);
+            // With Tubule2 bought, the same draw gives a topping still locked.
+            Isolated.Run(() =>
+            {
+                Db.Db.UnlockKey("Tubule2(Clone)_itsfruitCall");
+                Open(31);
+                Assert.Equal("Add 3 fruits / Left: 3 / button_Tubule3", Card(Two));
+            });
         }
 
         [Fact]

@@ -185,8 +185,8 @@ namespace Zaldefen{namespace Missions{
         public void ActionStep(MissionType mType)
         {
             // Any play_game event first checks whether this mission can still be done. Purchase
-            // missions that no longer validate, and play_game missions whose target is below the
-            // games-played total, are completed at once.
+            // missions that no longer validate, and play_game missions whose target is not below
+            // gamesCount, the rewards the games can still give, are completed at once.
             if (mType == MissionType.play_game)
             {
                 bool isValid = true;

@@ -38,9 +38,9 @@ namespace Zaldefen{namespace Mixer{
         private void Start()
         {
             MixerImage.gameObject.SetActive(false);
-            // Each press toggles the blender. Turning it on slides it down by its own height, then
-            // starts mixing. Turning it off stops every coroutine and tween on it and slides it
-            // back.
+            // Each press toggles the blender. Turning it on stops a slide back still running, slides
+            // it down by its own height, then starts mixing. Turning it off stops every coroutine
+            // and tween on it and slides it back.
             mixerButton.onClick.AddListener(() =>
             {
                 isActivated = !isActivated;
@@ -48,6 +48,7 @@ namespace Zaldefen{namespace Mixer{
                 if (isActivated)
                 {
                     MixerImage.gameObject.SetActive(true);
+                    mixerTransform.DOKill();
                     Audio.SoundController.Play("bOn", false);
                     Audio.SoundController.Stop("blender");
                     Audio.SoundController.Stop("bOff");

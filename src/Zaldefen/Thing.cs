@@ -51,6 +51,7 @@ namespace Zaldefen
             {
                 Global.Scores += scoresAdded;
                 UI.GameUI.instance.RemoveExtras(gameObject);
+                isDestroyed = true;
             }
         }
 

@@ -59,11 +59,11 @@ namespace BonusGames.Puzzle
 						yield return new WaitForEndOfFrame();
 					}
 				}
+
+				// Listeners are added once, when the slices are built; reused slices keep theirs.
+				HandleEvents();
 			}
 
-			// Listeners are added on every enable, so a reused slice gains another PointerUp entry
-			// each time.
-			HandleEvents();
 			Fill();
 			
 			yield return null;

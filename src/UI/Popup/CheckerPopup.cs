@@ -120,6 +120,7 @@ namespace UI.Popup
             if (element == open_elemet.fruit && status != popup_stat.fruit_openned)
             {
                 fruit_noda.gameObject.SetActive(true);
+                fruit_noda.DOKill();
                 MyUtils.Play(sounds.itemPopupOpen);
                 if (status != popup_stat.all_close)
                     GetActualTransform().DOLocalMoveX(xF, 0.2f).OnComplete(() =>
@@ -136,6 +137,7 @@ namespace UI.Popup
             else if (element == open_elemet.glass && status != popup_stat.glass_openned)
             {
                 glass_noda.gameObject.SetActive(true);
+                glass_noda.DOKill();
                 MyUtils.Play(sounds.itemPopupOpen);
                 if (status != popup_stat.all_close)
                     GetActualTransform().DOLocalMoveX(xF, 0.2f).OnComplete(() =>
@@ -152,6 +154,7 @@ namespace UI.Popup
             else if (element == open_elemet.help && status != popup_stat.help_openned)
             {
                 help_noda.gameObject.SetActive(true);
+                help_noda.DOKill();
                 MyUtils.Play(sounds.missionPopupOpen);
                 if (status != popup_stat.all_close)
                     GetActualTransform().DOLocalMoveX(xF, 0.2f).OnComplete(() =>

@@ -173,7 +173,7 @@ namespace Zaldefen.Missions {
                     else
                     {
                         UnlockToople = MainMissionsHandler.instance.IFBListToople
-                            .Where(t => t.isLock)
+                            .Where(t => t.isLockLey)
                             .ToList()
                             .RandomElement_();
                         RewardID = UnlockToople.IDString;

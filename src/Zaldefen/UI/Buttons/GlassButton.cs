@@ -69,7 +69,7 @@ namespace Zaldefen.UI.Buttons
         {
             if (!mute)
             {
-                if (isLock)
+                if (GlassInfo.isLock)
                 {
                     MyUtils.PlayWithIgnoreRaycast( GetComponent<CanvasGroup>(), "click");
                 }
@@ -79,8 +79,7 @@ namespace Zaldefen.UI.Buttons
                 }   
             }
 
-            // Reads GlassInfo.isLock, which SetUpLockStatus changes; the sound branch above reads
-            // the isLock field, set only in Init.
+            // Reads GlassInfo.isLock, which SetUpLockStatus changes, as the sound branch above does.
             if (GlassInfo.isLock)
             {
                 // Equal is affordable: Scores 100 and price 100 give 0 and open the purchase

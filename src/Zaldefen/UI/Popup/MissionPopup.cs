@@ -195,6 +195,20 @@ namespace Zaldefen.UI.Popup
 		}
 
 		/// <summary>
+		/// Subscribes again what OnDisable and TakeUntilDisable ended; the first subscriptions are
+		/// Start's, which sets rtComplited.
+		/// </summary>
+		private void OnEnable()
+		{
+			if (rtComplited == null) return;
+			GameRewardManager.unlocked.TakeUntilDisable(this).Subscribe(delegate
+			{
+				Instance_MainAction(MissionType.play_game);
+			});
+			initEvents();
+		}
+
+		/// <summary>
 		/// Unsubscribes from MainMissionsHandler.instance, which must be non-null here. Disabling
 		/// before Start finishes waiting would dereference null.
 		/// </summary>

@@ -78,7 +78,7 @@ public static class Global
     /// <summary>
     /// Maps a purchase category to its coin price. none and any unlisted value cost 0.
     /// </summary>
-    public static double GetPrceForType(coastType type_)
+    public static double GetPriceForType(coastType type_)
     {
         switch (type_)
         {

@@ -6,10 +6,10 @@ public static class ZaldefenExtensions {
     /// <summary>
     /// Yields the key once for each matching locked item, unlocking that item.
     /// </summary>
-    public static IEnumerable<string> BystroBlyad(this IEnumerable<IZaldefen> source, string key) {
+    public static IEnumerable<string> UnlockByKey(this IEnumerable<IZaldefen> source, string key) {
       return source
-        .Where(s => s.keyString == key && s.areYouLockedSUQA)
-        .Do(s => s.Unlock_mne_zapilil_Bystro_blyad())
+        .Where(s => s.keyString == key && s.areYouLocked)
+        .Do(s => s.UnlockNow())
         .Select(_ => key);
     }
 }

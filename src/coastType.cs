@@ -1,5 +1,5 @@
 /// <summary>
-/// Price tier of a purchasable item; Global.GetPrceForType maps it to coins.
+/// Price tier of a purchasable item; Global.GetPriceForType maps it to coins.
 /// </summary>
 public enum coastType {
     none,

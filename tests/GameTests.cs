@@ -70,7 +70,7 @@ namespace Tests
             Assert.All(fruits.Concat(Buttons("Toppings")), b =>
             {
                 Assert.Equal(b.isLock, b.lockObject.activeSelf);
-                Assert.Equal(Global.GetPrceForType(b.coastType).ToString(), b.coastText.text);
+                Assert.Equal(Global.GetPriceForType(b.coastType).ToString(), b.coastText.text);
             });
             Do("tap GlassPanelButton", "wait 1");
             Assert.Equal(-700, Find("FruitPanel").transform.localPosition.x);

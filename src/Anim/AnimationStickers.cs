@@ -7,7 +7,7 @@ namespace Anim
 {
     public class AnimationStickers : MonoBehaviour
     {
-        internal void InitializeANimation(List<Sprite> InSpList)
+        internal void InitializeAnimation(List<Sprite> InSpList)
         {
             StartCoroutine(
             coroSP(InSpList));

@@ -35,12 +35,12 @@ namespace BonusGames {
 
             inGameCards = new List<Card>();
             var keys = new List<string>();
-            var keyBonu = Db.Db.bonusKeysWoDrinks;
-            var cardCopy = new List<Card>(keyBonu.Count < cards.Count / 2 ? cards.GetRange(0, keyBonu.Count * 2) : cards);
+            var bonusKeys = Db.Db.bonusKeysWoDrinks;
+            var cardCopy = new List<Card>(bonusKeys.Count < cards.Count / 2 ? cards.GetRange(0, bonusKeys.Count * 2) : cards);
             while (cardCopy.Count != 0) {
                 // Removing the key stops duplicate pairs but also shrinks the shared bonus key
                 // list in place.
-                var k = keyBonu.RandomElement(true);
+                var k = bonusKeys.RandomElement(true);
                 var g = Db.Db.GetBonus(k);
                 var card1 = cardCopy.RandomElement(true);
                 var card2 = cardCopy.RandomElement(true);

@@ -60,7 +60,7 @@ namespace Game
 		{
 			var newInstanceObject = UnityEngine.Object.Instantiate (prefabObjectToInstantiate, parantTransform);
 			newInstanceObject.GetComponent<UnityEngine.UI.Image> ().sprite = MyUtils.RandomElement_(spListToInstance);
-			newInstanceObject.GetComponent<Anim.AnimationStickers>().InitializeANimation(spListToInstance);
+			newInstanceObject.GetComponent<Anim.AnimationStickers>().InitializeAnimation(spListToInstance);
 			isInst = true;
 			initedObject = newInstanceObject;
 

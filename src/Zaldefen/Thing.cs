@@ -66,9 +66,9 @@ namespace Zaldefen
             if (isDestroyed)
                 return;
 
-            Mixer.SliceElement a;
-            a = new Mixer.SliceElement();
-            a.listObj = new List<GameObject>();
+            Mixer.SliceElement element;
+            element = new Mixer.SliceElement();
+            element.listObj = new List<GameObject>();
 
             // Integer Range excludes 5, so one to four pieces spawn.
             var count = UnityEngine.Random.Range(1, 5);
@@ -79,10 +79,10 @@ namespace Zaldefen
                 go.GetComponent<SpriteRenderer>().color = DestroyColor;
                 go.GetComponent<Rigidbody2D>().mass = GetComponent<Rigidbody2D>().mass;
                 go.transform.localScale = new Vector3(dgScaleFactor, dgScaleFactor, dgScaleFactor);
-                a.listObj.Add(go);
+                element.listObj.Add(go);
             }
 
-            Mixer.MixerHandler.Instance.sliceList.Add(a);
+            Mixer.MixerHandler.Instance.sliceList.Add(element);
             Global.Scores += scoresAdded;
             UI.GameUI.instance.RemoveExtras(gameObject);
 

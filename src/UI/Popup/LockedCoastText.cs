@@ -11,7 +11,7 @@ namespace UI.Popup
         void Start()
         {
             // Shows the price for ThisType once; later price changes are not reflected.
-            GetComponent<Text>().text = Global.GetPrceForType(ThisType).ToString();
+            GetComponent<Text>().text = Global.GetPriceForType(ThisType).ToString();
         }
 
     }

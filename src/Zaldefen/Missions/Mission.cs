@@ -48,7 +48,7 @@ namespace Zaldefen.Missions {
             private set => PlayerPrefs.SetString("ID_REWARDED_" + numericMission + "_N_" + N_count_event, value);
         }
 
-        public reward_missionType GetTyhpeReward
+        public reward_missionType GetTypeReward
         {
             // Defaults to money when nothing is stored. Enum.Parse throws if the stored text is
             // not a reward_missionType name.
@@ -76,7 +76,7 @@ namespace Zaldefen.Missions {
             // the restore and forces a new roll.
             if (RewardID != "zero" && !inGameOppenned)
             {
-                switch (GetTyhpeReward)
+                switch (GetTypeReward)
                 {
                     case reward_missionType.money:
                         break;
@@ -103,7 +103,7 @@ namespace Zaldefen.Missions {
                     default:
                         throw new ArgumentOutOfRangeException();
                 }
-                thisRewardType = GetTyhpeReward;
+                thisRewardType = GetTypeReward;
                 return;
             }
             int rnd = Random.Range(0, 100);
@@ -114,7 +114,7 @@ namespace Zaldefen.Missions {
             switch (thisRewardType)
             {
                 case reward_missionType.money:
-                    GetTyhpeReward = reward_missionType.money;
+                    GetTypeReward = reward_missionType.money;
                     break;
                 case reward_missionType.money_sticker:
 
@@ -187,14 +187,14 @@ namespace Zaldefen.Missions {
 
             // Saved before the override below, so for watch_ads and play_game missions the item
             // type is stored and then overwritten with money.
-            GetTyhpeReward = thisRewardType;
+            GetTypeReward = thisRewardType;
             
             // These two mission types always pay coins, even if an item was picked and RewardID
             // was saved above.
             if (thisType == MissionType.watch_ads || thisType == MissionType.play_game )
             {
                 thisRewardType = reward_missionType.money;
-                GetTyhpeReward = reward_missionType.money;
+                GetTypeReward = reward_missionType.money;
             }
         }
 

@@ -74,9 +74,9 @@ namespace Zaldefen{namespace Missions{
                 {
                     return;
                 }
-                // Completed cards switch on GetTyhpeReward, while active cards switch on
+                // Completed cards switch on GetTypeReward, while active cards switch on
                 // thisRewardType.
-                switch (thisMission.GetTyhpeReward)
+                switch (thisMission.GetTypeReward)
                 {
                     case reward_missionType.money:
                         RewardIcon.gameObject.SetActive(false);

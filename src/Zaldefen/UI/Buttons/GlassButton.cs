@@ -24,7 +24,7 @@ namespace Zaldefen.UI.Buttons
 
         public bool isLock = true;
         
-        internal double price => Global.GetPrceForType(coastType);
+        internal double price => Global.GetPriceForType(coastType);
 
         private void Awake()
         {

@@ -34,7 +34,7 @@ namespace Zaldefen.UI.Buttons
 
         public Text coastText;
 
-        internal double price => Global.GetPrceForType(coastType);
+        internal double price => Global.GetPriceForType(coastType);
 
         public List<GameObject> InstObjects;
 
@@ -149,9 +149,9 @@ namespace Zaldefen.UI.Buttons
         /// <summary>
         /// Locked if either the saved value or the in-memory flag says so.
         /// </summary>
-        public bool areYouLockedSUQA => isLockLey || isLock;
+        public bool areYouLocked => isLockLey || isLock;
 
-        public void Unlock_mne_zapilil_Bystro_blyad() => Unlock();
+        public void UnlockNow() => Unlock();
        
 
         static private void Inst(PopFruitHandler popFruitHandler,GameObject instObject, TipeAddingScores isDouble,

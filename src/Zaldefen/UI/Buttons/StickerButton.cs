@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 namespace Zaldefen.UI.Buttons {
 	public class StickerButton : MonoBehaviour, IZaldefen {
-		internal double price => Global.GetPrceForType(coastType);
+		internal double price => Global.GetPriceForType(coastType);
 
 		public GameObject lockObject;
 		public GameObject SelectedObject;
@@ -69,7 +69,7 @@ namespace Zaldefen.UI.Buttons {
 						UI.Popup.Offers.Init(PopupType.MainNeed);
 					}
 				}else{
-					GameUI.instance.GASPop.OnSelectSticer(SickerInfo);
+					GameUI.instance.GASPop.OnSelectSticker(SickerInfo);
 				}
 			});
 		}
@@ -83,11 +83,11 @@ namespace Zaldefen.UI.Buttons {
 			Unlock();
 		}
 
-		public void Unlock_mne_zapilil_Bystro_blyad() {
+		public void UnlockNow() {
 			SetUpLockStatus(false);
 		}
 
 		public string keyString => SickerInfo.keyString;
-		public bool areYouLockedSUQA => isLock || SickerInfo.isLock;
+		public bool areYouLocked => isLock || SickerInfo.isLock;
 	}
 }

@@ -56,13 +56,13 @@ namespace Zaldefen.UI.Popup
 
 		public uCPf.ColorPicker CPicker;
 
-		private RectTransform _stcikerPlace;
+		private RectTransform _stickerPlace;
 
 		private selectedStatusColorHue selectedStat = selectedStatusColorHue.hiden;
 
 		public event SelectedGlassesEvent SelectGlass;
 
-		public event SelectedStickersEvent SelectSticer;
+		public event SelectedStickersEvent SelectSticker;
 
 		public event SelectedGlassesEventDONO SelectGlassResult;
 
@@ -76,11 +76,11 @@ namespace Zaldefen.UI.Popup
 			}
 		}
 
-		internal void OnSelectSticer(global::Game.Stickers value)
+		internal void OnSelectSticker(global::Game.Stickers value)
 		{
-			if (SelectSticer != null)
+			if (SelectSticker != null)
 			{
-				SelectSticer(value);
+				SelectSticker(value);
 			}
 		}
 
@@ -113,7 +113,7 @@ namespace Zaldefen.UI.Popup
 			// Plays the unlock sound at most once, whether the key matched existing children or
 			// new stickers. For each new sticker the popup is resized from the current
 			// sticker-child count.
-			ienumZaldefen.BystroBlyad(key).Concat(Fruits.instance.neededStickers.Where((global::Game.Stickers s) => s.keyString == key).Do(InstantiateSticker).Do(delegate
+			ienumZaldefen.UnlockByKey(key).Concat(Fruits.instance.neededStickers.Where((global::Game.Stickers s) => s.keyString == key).Do(InstantiateSticker).Do(delegate
 			{
 				AdjustPopupSize(StickersTransform.GetComponentsInChildren<IZaldefen>(true).Length);
 			}).Select((global::Game.Stickers _) => key)).Take(1)
@@ -137,9 +137,9 @@ namespace Zaldefen.UI.Popup
 			case CocktailType.free:
 				for (int j = 0; j < 10; j++)
 				{
-					global::Game.Stickers item3 = noUseList.RandomElement_();
-					list.Add(item3);
-					noUseList.Remove(item3);
+					global::Game.Stickers sticker = noUseList.RandomElement_();
+					list.Add(sticker);
+					noUseList.Remove(sticker);
 				}
 				break;
 			case CocktailType.ads:
@@ -148,9 +148,9 @@ namespace Zaldefen.UI.Popup
 			case CocktailType.coins:
 				for (int i = 0; i < 15; i++)
 				{
-					global::Game.Stickers item = noUseList.RandomElement_();
-					list.Add(item);
-					noUseList.Remove(item);
+					global::Game.Stickers sticker = noUseList.RandomElement_();
+					list.Add(sticker);
+					noUseList.Remove(sticker);
 				}
 				break;
 			default:
@@ -159,9 +159,9 @@ namespace Zaldefen.UI.Popup
 			AdjustPopupSize(list.Count);
 			foreach (global::Game.Glasses glasses in Fruits.instance.glassesList)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(glassesCallPrefab, GlassesTransform);
-				gameObject.GetComponent<GlassButton>().Init(glasses);
-				gbList.Add(gameObject.GetComponent<GlassButton>());
+				GameObject glassCall = UnityEngine.Object.Instantiate(glassesCallPrefab, GlassesTransform);
+				glassCall.GetComponent<GlassButton>().Init(glasses);
+				gbList.Add(glassCall.GetComponent<GlassButton>());
 			}
 			// Stickers flagged DontneedSticker count toward sizing but never get a button.
 			list.Where((global::Game.Stickers t) => !t.DontneedSticker).ForEach(InstantiateSticker);
@@ -176,13 +176,13 @@ namespace Zaldefen.UI.Popup
 					{
 						CPicker.gameObject.SetActive(true);
 						selectedStat = selectedStatusColorHue.setupedToColor;
-						Color cPicker = CPicker.color;
-						cPicker.a = 1f;
-						setColorGlasses(cPicker);
+						Color pickedColor = CPicker.color;
+						pickedColor.a = 1f;
+						setColorGlasses(pickedColor);
 					}
 					else
 					{
-						// A null sprite is what SelectSticer checks to reject stickers, so
+						// A null sprite is what SelectSticker checks to reject stickers, so
 						// clearing it here blocks stickers until a glass is chosen again.
 						glassImage.sprite = null;
 						Color color = Color.white;
@@ -210,7 +210,7 @@ namespace Zaldefen.UI.Popup
 			};
 			// Only one sticker lives on the glass. Clicking the placed one removes it, and any
 			// other replaces it.
-			SelectSticer += delegate(global::Game.Stickers value)
+			SelectSticker += delegate(global::Game.Stickers value)
 			{
 				if (glassImage.sprite == null)
 				{
@@ -253,32 +253,32 @@ namespace Zaldefen.UI.Popup
 			{
 				return;
 			}
-			RectTransform component = ScrollRectOBJ.GetComponent<RectTransform>();
-			float num = stickersLineryPrefab.GetComponent<RectTransform>().rect.height;
-			component.sizeDelta = new Vector2(component.rect.width, num * 2f + 50f);
-			RectTransform component2 = GetComponent<RectTransform>();
-			component2.sizeDelta = new Vector2(component2.rect.width, sizeEmpty + num * 2f + 50f);
+			RectTransform scrollRect = ScrollRectOBJ.GetComponent<RectTransform>();
+			float rowHeight = stickersLineryPrefab.GetComponent<RectTransform>().rect.height;
+			scrollRect.sizeDelta = new Vector2(scrollRect.rect.width, rowHeight * 2f + 50f);
+			RectTransform popupRect = GetComponent<RectTransform>();
+			popupRect.sizeDelta = new Vector2(popupRect.rect.width, sizeEmpty + rowHeight * 2f + 50f);
 		}
 
-		private RectTransform StcikerPlace
+		private RectTransform StickerPlace
 		{
 			get
 			{
 				// Each sticker row holds 5 stickers, so a new row is made once the current one has
 				// 5 children.
-				if (_stcikerPlace == null || _stcikerPlace.transform.childCount == 5)
+				if (_stickerPlace == null || _stickerPlace.transform.childCount == 5)
 				{
-					_stcikerPlace = UnityEngine.Object.Instantiate<GameObject>(stickersLineryPrefab, StickersTransform).GetComponent<RectTransform>();
+					_stickerPlace = UnityEngine.Object.Instantiate<GameObject>(stickersLineryPrefab, StickersTransform).GetComponent<RectTransform>();
 				}
-				return _stcikerPlace;
+				return _stickerPlace;
 			}
 		}
 
 		private void InstantiateSticker(global::Game.Stickers sticker)
 		{
-			StickerButton component = UnityEngine.Object.Instantiate<GameObject>(stickerCallPrefab, StcikerPlace).GetComponent<StickerButton>();
-			component.Init(sticker);
-			sbList.Add(component);
+			StickerButton stickerButton = UnityEngine.Object.Instantiate<GameObject>(stickerCallPrefab, StickerPlace).GetComponent<StickerButton>();
+			stickerButton.Init(sticker);
+			sbList.Add(stickerButton);
 		}
 
 		private void setColorGlasses(Color _color)

@@ -41,7 +41,7 @@ namespace Zaldefen.UI.Popup {
         /// Take(1) keeps the sound to one play per call.
         /// </summary>
         public void OnUnlock(string key) {
-            Collection.ForEach(ienumZaldefen.BystroBlyad(key)
+            Collection.ForEach(ienumZaldefen.UnlockByKey(key)
                                    .Concat(Fruits.instance.fruits.Where(go => go.GetComponent<InstFruitButton>().keyString == key).Do(InstantiateFruit).Do(_ =>
                                    {
                                        // Recounts the fruit parent after each spawn so the popup

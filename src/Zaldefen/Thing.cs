@@ -66,8 +66,7 @@ namespace Zaldefen
             if (isDestroyed)
                 return;
 
-            Mixer.SliceElement element;
-            element = new Mixer.SliceElement();
+            var element = new Mixer.SliceElement();
             element.listObj = new List<GameObject>();
 
             // Integer Range excludes 5, so one to four pieces spawn.

@@ -130,7 +130,7 @@ namespace Zaldefen{namespace Mixer{
                 }
                 aTempList[j].transform.DOScale(0.4f, MixerTimeInSecond / 3);
                 var sr = aTempList[j].GetComponent<SpriteRenderer>();
-                DOTween.To(() => (Color) sr.color, x => sr.color = x, new Color(1, 1, 1, 0.3f), MixerTimeInSecond / 3).SetTarget(sr);
+                DOTween.To(() => sr.color, x => sr.color = x, new Color(1, 1, 1, 0.3f), MixerTimeInSecond / 3).SetTarget(sr);
             }
             yield return new WaitForSeconds(MixerTimeInSecond / 3);
             for (int i = 0; i < (indexMax < 3 ? indexMax : 3); i++)
@@ -158,7 +158,7 @@ namespace Zaldefen{namespace Mixer{
                     }
                     aTempList[j].transform.DOScale(0.4f, MixerTimeInSecond / 3);
                     var sr = aTempList[j].GetComponent<SpriteRenderer>();
-                    DOTween.To(() => (Color) sr.color, x => sr.color = x, new Color(1, 1, 1, 0.3f), MixerTimeInSecond / 3).SetTarget(sr);
+                    DOTween.To(() => sr.color, x => sr.color = x, new Color(1, 1, 1, 0.3f), MixerTimeInSecond / 3).SetTarget(sr);
                 }
             }
             yield return new WaitForSeconds(MixerTimeInSecond / 3);
@@ -187,7 +187,7 @@ namespace Zaldefen{namespace Mixer{
                         }
                         aTempList[j].transform.DOScale(0.4f, MixerTimeInSecond / 3);
                         var sr = aTempList[j].GetComponent<SpriteRenderer>();
-                        DOTween.To(() => (Color) sr.color, x => sr.color = x, new Color(1, 1, 1, 0.3f), MixerTimeInSecond / 3).SetTarget(sr);
+                        DOTween.To(() => sr.color, x => sr.color = x, new Color(1, 1, 1, 0.3f), MixerTimeInSecond / 3).SetTarget(sr);
                     }
                     yield return new WaitForSeconds(MixerTimeInSecond / 3);
                 }

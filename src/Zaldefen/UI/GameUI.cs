@@ -102,7 +102,7 @@ namespace Zaldefen.UI
             // Leftward force: Range(-0.21, -0.41) picks an x in that span whatever order the
             // bounds are in.
             Swipe swipeDirection;
-            if ((swipeDirection = (Swipe) SwipeManager.swipeDirection) != Swipe.None)
+            if ((swipeDirection = SwipeManager.swipeDirection) != Swipe.None)
             {
                 switch (swipeDirection)
                 {

@@ -169,8 +169,7 @@ namespace Zaldefen.UI.Buttons
             {
                 // Limits the "too many fruits" toast to at most one every 5 seconds; clicks in
                 // between are silently ignored.
-                var _time = (DateTime.Now - popFruitHandler.actualDate);
-                if(_time.TotalSeconds < 5)
+                if((DateTime.Now - popFruitHandler.actualDate).TotalSeconds < 5)
                     return;
                 
                 popFruitHandler.actualDate = DateTime.Now;

@@ -185,9 +185,7 @@ namespace Zaldefen.UI.Popup
 						// A null sprite is what SelectSticker checks to reject stickers, so
 						// clearing it here blocks stickers until a glass is chosen again.
 						glassImage.sprite = null;
-						Color color = Color.white;
-						color.a = 0f;
-						glassImage.color = color;
+						glassImage.color = new Color(1f, 1f, 1f, 0f);
 						OnSelectGlassResult(value, false);
 						if (initedObject != null)
 						{
@@ -200,9 +198,7 @@ namespace Zaldefen.UI.Popup
 				else
 				{
 					glassImage.sprite = value.spriteInScene;
-					Color color2 = Color.white;
-					color2.a = 1f;
-					glassImage.color = color2;
+					glassImage.color = Color.white;
 					OnSelectGlassResult(value, true);
 					selectedStat = selectedStatusColorHue.notThis;
 					CPicker.gameObject.SetActive(false);

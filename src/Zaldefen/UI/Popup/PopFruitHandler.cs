@@ -121,14 +121,10 @@ namespace Zaldefen.UI.Popup {
 
             RectTransform popupRt = GetComponent<RectTransform>();
             if (count == 0) {
-                Rect popupRect = popupRt.rect;
-                popupRect.height = sizeEmpty;
-                popupRt.sizeDelta = new Vector2(popupRect.width, popupRect.height);
+                popupRt.sizeDelta = new Vector2(popupRt.rect.width, sizeEmpty);
             }
             else {
-                float horizontalCallHeight;
-                Rect callHorizontalRect = horizontalCall.GetComponent<RectTransform>().rect;
-                horizontalCallHeight = callHorizontalRect.height;
+                float horizontalCallHeight = horizontalCall.GetComponent<RectTransform>().rect.height;
                 RectTransform scrollRectRt = ScrollRectDown.GetComponent<RectTransform>();
                 if (count <= 5) {
                     scrollRectRt.sizeDelta = new Vector2(scrollRectRt.rect.width, horizontalCallHeight);
@@ -156,8 +152,7 @@ namespace Zaldefen.UI.Popup {
         }
 
         void InstantiateFruit(GameObject prefab) {
-            RectTransform rect = fruitPlace;
-            ifbList.Add(Instantiate(prefab, rect).GetComponent<InstFruitButton>());
+            ifbList.Add(Instantiate(prefab, fruitPlace).GetComponent<InstFruitButton>());
         }
 
         void InstantiateToople(GameObject prefab) {

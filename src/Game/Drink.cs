@@ -245,7 +245,7 @@ public class Drink : MonoBehaviour
             waterline.position = wlPosition;
         }
 
-        waterline.rotation = Quaternion.Euler(0f, 0f, 0f);
+        waterline.rotation = Quaternion.identity;
 
         // This is the fraction (0 to 1) of the span between the two top corners' heights that the
         // waterline passes. At 0 nothing reaches the top edge and nothing pours.

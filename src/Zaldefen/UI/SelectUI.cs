@@ -143,7 +143,7 @@ namespace Zaldefen.UI {
             }
 
             for (int i = itemsButtons_.Length / 2; i < itemsButtons_.Length; ++i) {
-                // Page 2 candidates are all indices except 12–14 and 18–20. They cost 50 coins and
+                // Page 2 candidates are all indices except 12–14 and 18–20. They cost DrinkCoast coins and
                 // show MainNeed when the player has less.
                 bool isItemLocked = (i <= 11 || i >= 15) && (i <= 17 || i >= 21);
                 isItemLocked = isItemLocked && PlayerPrefs.GetInt("ItemLock_" + i, 1) > 0;
@@ -154,7 +154,7 @@ namespace Zaldefen.UI {
                 if (isItemLocked) {
                     itemButton.button.onClick.AddListener(delegate
                     {
-                        if (Global.Scores >= 50) {
+                        if (Global.Scores >= Global.DrinkCoast) {
                             Offers.Init(PopupType.SelectorBuy);
                             Offers.selectorInit(itemIndex);
                         }

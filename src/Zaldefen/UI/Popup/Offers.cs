@@ -46,9 +46,9 @@ namespace Zaldefen.UI.Popup {
                 case PopupType.SelectorBuy:
                     SelectUI selectUi = FindObjectOfType<SelectUI>();
                     if (selectUi == null) return;
-                    // Fixed price of 50, the same amount SelectUI checks before it opens
+                    // The drink price, the same amount SelectUI checks before it opens
                     // SelectorBuy.
-                    Global.Scores -= 50;
+                    Global.Scores -= Global.DrinkCoast;
                     selectUi.UnlockItem(selectorIndex);
                     break;
                 case PopupType.MainAdd:
@@ -108,7 +108,7 @@ namespace Zaldefen.UI.Popup {
         }
 
         /// <summary>
-        /// Only MainAdd and MainNeed grant coins (+50), and only ShowAdDesc unlocks the stored
+        /// Only MainAdd and MainNeed grant coins (popMoneyCoins), and only ShowAdDesc unlocks the stored
         /// selector item; the other types do nothing.
         /// </summary>
         void ApplyReward() {
@@ -116,7 +116,7 @@ namespace Zaldefen.UI.Popup {
                 case PopupType.SelectorBuy: break;
                 case PopupType.MainAdd:
                 case PopupType.MainNeed: {
-                    Global.Scores += 50;
+                    Global.Scores += Global.popMoneyCoins;
                     MainMissionsHandler.instance.OnMainAction(MissionType.watch_ads);
 
                     SoundController.Play("coins");

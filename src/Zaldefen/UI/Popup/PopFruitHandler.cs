@@ -159,7 +159,7 @@ namespace Zaldefen.UI.Popup {
             GameObject toople = Instantiate(prefab, PerentTransformToToople);
             ifbList.Add(toople.GetComponent<InstFruitButton>());
             // Forces unit scale whatever the prefab carried.
-            toople.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+            toople.GetComponent<RectTransform>().localScale = Vector3.one;
         }
     }
 }

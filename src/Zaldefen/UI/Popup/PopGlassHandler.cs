@@ -29,7 +29,7 @@ namespace Zaldefen.UI.Popup {
 
             {
                 GameObject rem_new = Instantiate(clearButton, rect);
-                rem_new.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+                rem_new.GetComponent<RectTransform>().localScale = Vector3.one;
 
                 rem_new.GetComponent<Button>().onClick.AddListener(
                     () =>
@@ -46,7 +46,7 @@ namespace Zaldefen.UI.Popup {
                     GameObject glass_elem = Instantiate(Fruits.instance.PrefabGlasses);
                     // SetParent keeps world scale by default, hence the reset below.
                     glass_elem.GetComponent<RectTransform>().SetParent(rect);
-                    glass_elem.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+                    glass_elem.GetComponent<RectTransform>().localScale = Vector3.one;
 
                     glass_elem.GetComponent<Image>().sprite = Fruits.instance.gl_ico[i];
                 }
@@ -57,7 +57,7 @@ namespace Zaldefen.UI.Popup {
             SoundController.Play("click");
 
             glass_Image.sprite = glass_sp;
-            glass_Image.color = new Color(1, 1, 1, 1);
+            glass_Image.color = Color.white;
         }
     }
 }

@@ -38,8 +38,7 @@ namespace BonusGames {
             var bonusKeys = Db.Db.bonusKeysWoDrinks;
             var cardCopy = new List<Card>(bonusKeys.Count < cards.Count / 2 ? cards.GetRange(0, bonusKeys.Count * 2) : cards);
             while (cardCopy.Count != 0) {
-                // Removing the key stops duplicate pairs but also shrinks the shared bonus key
-                // list in place.
+                // Removing the key from this copy of the bonus keys stops duplicate pairs.
                 var k = bonusKeys.RandomElement(true);
                 var g = Db.Db.GetBonus(k);
                 var card1 = cardCopy.RandomElement(true);

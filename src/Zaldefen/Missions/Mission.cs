@@ -136,14 +136,14 @@ namespace Zaldefen.Missions {
                     
                     break;
                 case reward_missionType.money_fruit:
-                    if (MainMissionsHandler.instance.IFBListFruit.Count(t => t.isLockLey) < 1)
+                    if (MainMissionsHandler.instance.IFBListFruit.Count(t => t.isLockKey) < 1)
                     {
                         thisRewardType = reward_missionType.money;
                     }
                     else
                     {
                         UnlockFruit = MainMissionsHandler.instance.IFBListFruit
-                            .Where(t => t.isLockLey)
+                            .Where(t => t.isLockKey)
                             .ToList()
                             .RandomElement_();
                         RewardID = UnlockFruit.IDString;
@@ -166,14 +166,14 @@ namespace Zaldefen.Missions {
                     }
                     break;
                 case reward_missionType.money_toople:
-                    if (MainMissionsHandler.instance.IFBListToople.Count(t => t.isLockLey) < 1)
+                    if (MainMissionsHandler.instance.IFBListToople.Count(t => t.isLockKey) < 1)
                     {
                         thisRewardType = reward_missionType.money;
                     }
                     else
                     {
                         UnlockToople = MainMissionsHandler.instance.IFBListToople
-                            .Where(t => t.isLockLey)
+                            .Where(t => t.isLockKey)
                             .ToList()
                             .RandomElement_();
                         RewardID = UnlockToople.IDString;
@@ -218,7 +218,7 @@ namespace Zaldefen.Missions {
                     // and progress 1 need at least 2 locked items. Items whose button sprite
                     // matches an icon in either popup are not counted, because those are already
                     // shown as rewards.
-                    valid = MainMissionsHandler.instance.IFBListToople.Where(fb => reward.All(s => fb.GetComponent<Image>().sprite != s)).Count(t => t.isLockLey) >= this.N_count_event - progress;
+                    valid = MainMissionsHandler.instance.IFBListToople.Where(fb => reward.All(s => fb.GetComponent<Image>().sprite != s)).Count(t => t.isLockKey) >= this.N_count_event - progress;
                     break;
                 case MissionType.bay_one_glass:
                     // Glasses are counted without the shown-icon filter used for the other item
@@ -229,7 +229,7 @@ namespace Zaldefen.Missions {
                     valid = Fruits.instance.stickersList.Where(st => reward.All(s => st.buttonSprite != s)).Count(t => t.isLock && !t.DontneedSticker) >= this.N_count_event - progress;
                     break;
                 case MissionType.bay_fruits:
-                    valid = MainMissionsHandler.instance.IFBListFruit.Where(fb => reward.All(s => fb.GetComponent<Image>().sprite != s)).Count(t => t.isLockLey) >= this.N_count_event - progress;
+                    valid = MainMissionsHandler.instance.IFBListFruit.Where(fb => reward.All(s => fb.GetComponent<Image>().sprite != s)).Count(t => t.isLockKey) >= this.N_count_event - progress;
                     break;
             }
 
@@ -277,7 +277,7 @@ namespace Zaldefen.Missions {
                     }
                     break;
                 case reward_missionType.money_fruit:
-                    UnlockFruit.isLockLey = false;
+                    UnlockFruit.isLockKey = false;
                     var ifb = GameUI.instance.popFH.ifbList.FirstOrDefault(t=>t.IDString == UnlockFruit.IDString);
                     if (ifb)
                     {
@@ -293,7 +293,7 @@ namespace Zaldefen.Missions {
                     }
                     break;
                 case reward_missionType.money_toople:
-                    UnlockToople.isLockLey = false;
+                    UnlockToople.isLockKey = false;
                     var ifb2 = GameUI.instance.popFH.ifbList.FirstOrDefault(t => t.IDString == UnlockToople.IDString);
                     if (ifb2)
                     {

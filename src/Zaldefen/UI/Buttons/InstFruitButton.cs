@@ -97,7 +97,7 @@ namespace Zaldefen.UI.Buttons
         /// Always reads and writes the key with a "(Clone)" suffix, so the original object and its
         /// clone share one saved value; the current isLock is the default when nothing is saved.
         /// </summary>
-        internal bool isLockLey
+        internal bool isLockKey
         {
             get
             {
@@ -118,7 +118,7 @@ namespace Zaldefen.UI.Buttons
         void Unlock()
         {
             // This key uses the raw object name, so on a non-clone it differs from the one
-            // isLockLey writes.
+            // isLockKey writes.
             if (PlayerPrefs.HasKey(gameObject.name + "_itsfruitCall"))
             {
                 isLock = bool.Parse((PlayerPrefs.GetString(gameObject.name + "_itsfruitCall")));
@@ -128,13 +128,13 @@ namespace Zaldefen.UI.Buttons
             
             // Copies the loaded state into the "(Clone)" key so both keys agree after every
             // Unlock.
-            isLockLey = isLock;
+            isLockKey = isLock;
             lockObject.SetActive(isLock);
         }
 
         internal void SetUpLockStatus(bool value)
         {
-            isLockLey = value;
+            isLockKey = value;
             
             // Unlock rereads the raw-name key, so on a clone the new value becomes isLock
             // immediately; on a non-clone the raw key wins and overwrites the value just set.
@@ -142,14 +142,14 @@ namespace Zaldefen.UI.Buttons
         }
 
         /// <summary>
-        /// Same key isLockLey uses; for example "Lime" and "Lime(Clone)" both give
+        /// Same key isLockKey uses; for example "Lime" and "Lime(Clone)" both give
         /// "Lime(Clone)_itsfruitCall".
         /// </summary>
         public string keyString => $"{this.gameObject.name}{(this.gameObject.name.Contains("(Clone)") ? string.Empty : "(Clone)")}_itsfruitCall";
         /// <summary>
         /// Locked if either the saved value or the in-memory flag says so.
         /// </summary>
-        public bool areYouLocked => isLockLey || isLock;
+        public bool areYouLocked => isLockKey || isLock;
 
         public void UnlockNow() => Unlock();
        

@@ -128,8 +128,8 @@ namespace Zaldefen.UI.Popup
 			// Sticker pool depends on the drink type: free takes 10 random stickers and coins
 			// takes 15, each drawn from neededStickers. Ads uses the whole stickersList.
 			CocktailType thisTypeToStickers = Fruits.instance.This_List[Game.itemIndex].thisTypeToStickers;
-			// This is the shared neededStickers list, not a copy, so the Remove calls below shrink
-			// it for later callers too. Removing stops the same sticker from being drawn twice.
+			// neededStickers builds a new list on each read. Removing from it stops the same
+			// sticker from being drawn twice.
 			List<global::Game.Stickers> noUseList = Fruits.instance.neededStickers;
 			List<global::Game.Stickers> list = new List<global::Game.Stickers>();
 			switch (thisTypeToStickers)

@@ -67,8 +67,8 @@ namespace Zaldefen.UI.Popup {
             switch (tst) {
                 case CocktailType.free:
                     // The float bound is drawn again at every check. i 0–3 always pass and 6 never
-                    // does, so this adds 4 to 6 fruits. Removing from the shared list keeps picks
-                    // unique.
+                    // does, so this adds 4 to 6 fruits. Removing from this copy of the list keeps
+                    // picks unique.
                     for (int i = 0; i <= UnityEngine.Random.Range(3, 5.1f); i++) {
                         GameObject fruitObject = fruits_.RandomElement_();
                         SpawnFruits.Add(fruitObject);
@@ -78,7 +78,7 @@ namespace Zaldefen.UI.Popup {
 
                     break;
                 case CocktailType.ads:
-                    // Uses the shared list itself, so every fruit is spawned.
+                    // Takes the whole list, so every fruit is spawned.
                     SpawnFruits = Fruits.instance.fruits;
 
                     break;

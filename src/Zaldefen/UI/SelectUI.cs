@@ -143,8 +143,8 @@ namespace Zaldefen.UI {
             }
 
             for (int i = itemsButtons_.Length / 2; i < itemsButtons_.Length; ++i) {
-                // Page 2 candidates are all indices except 12–14 and 18–20. They cost DrinkCoast coins and
-                // show MainNeed when the player has less.
+                // Page 2 candidates are all indices except 12–14 and 18–20. They cost DrinkCoast
+                // coins and show MainNeed when the player has less.
                 bool isItemLocked = (i <= 11 || i >= 15) && (i <= 17 || i >= 21);
                 isItemLocked = isItemLocked && PlayerPrefs.GetInt("ItemLock_" + i, 1) > 0;
                 var itemButton = Object.Instantiate(itemsButtons_[i]).GetComponent<SelectItemButton>();

@@ -108,8 +108,8 @@ namespace Zaldefen.UI.Popup {
         }
 
         /// <summary>
-        /// Only MainAdd and MainNeed grant coins (popMoneyCoins), and only ShowAdDesc unlocks the stored
-        /// selector item; the other types do nothing.
+        /// Only MainAdd and MainNeed grant coins (popMoneyCoins), and only ShowAdDesc unlocks the
+        /// stored selector item; the other types do nothing.
         /// </summary>
         void ApplyReward() {
             switch (actualType) {
